@@ -1,0 +1,6 @@
+/// <summary>
+/// Gives the tutorial a ball type of its own with no behaviour beyond BallScript.
+/// </summary>
+public class TutorialBall : BallScript
+{
+}
