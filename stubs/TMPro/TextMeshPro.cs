@@ -1,0 +1,43 @@
+// Stand-in for TextMesh Pro (TMPro): text components that keep their text and colour and
+// measure it; nothing is drawn.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+	public class TMP_Text : MaskableGraphic
+	{
+		private string m_Text = "";
+
+		public string text
+		{
+			get { return m_Text; }
+			set { m_Text = value ?? ""; }
+		}
+
+		public Color color { get; set; } = Color.white;
+		public float fontSize { get; set; } = 36f;
+
+		/// <summary>The width of the longest line, each character about half the font size wide.</summary>
+		public float preferredWidth
+		{
+			get
+			{
+				int longest = 0;
+				foreach (string line in m_Text.Split('\n'))
+				{
+					longest = Math.Max(longest, line.Length);
+				}
+				return longest * fontSize * 0.05f;
+			}
+		}
+
+		/// <summary>The height of the lines.</summary>
+		public float preferredHeight { get { return m_Text.Split('\n').Length * fontSize * 0.12f; } }
+	}
+
+	public class TextMeshPro : TMP_Text
+	{
+	}
+}
