@@ -193,6 +193,11 @@ namespace UnityEngine
 			return Load(path, typeof(GameObject));
 		}
 
+		public static T Load<T>(string path) where T : Object
+		{
+			return (T)Load(path, typeof(T));
+		}
+
 		/// <summary>The registered asset of the path, else a blank placeholder of the type.</summary>
 		private static Object Load(string path, Type type)
 		{
