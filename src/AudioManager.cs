@@ -228,6 +228,8 @@ public class AudioManager : SingletonCustom<AudioManager>
         TUTORIAL_10,
         TUTORIAL_11,
         MAX_NUM,
+        START_SET1 = GAME_START,
+        END_SET1 = ONE_SET_END,
     }
 
     public enum VOICE_BOY_INDEX

@@ -771,7 +771,16 @@ namespace UnityEngine
 			}
 			if (type.IsArray)
 			{
-				return value ?? Array.CreateInstance(type.GetElementType(), 0);
+				Array array = (Array)value ?? Array.CreateInstance(type.GetElementType(), 0);
+				if (typeof(Object).IsAssignableFrom(type.GetElementType()) || IsSerializableData(type.GetElementType()))
+				{
+					// An array that the code or the host sized gets a placeholder in each empty slot.
+					for (int i = 0; i < array.Length; i++)
+					{
+						array.SetValue(Fill(type.GetElementType(), array.GetValue(i), name + i, owner, depth), i);
+					}
+				}
+				return array;
 			}
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 			{

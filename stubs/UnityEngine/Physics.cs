@@ -379,11 +379,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>Pushes the dynamic bodies apart along the normal (from 2 to 1) and stops
-		/// their approach, with friction along the surface.</summary>
+		/// their approach, by their masses, with friction along the surface.</summary>
 		private static void Resolve(Rigidbody r1, bool dynamic1, Rigidbody r2, bool dynamic2, Vector3 normal, float depth)
 		{
-			float share1 = dynamic1 ? (dynamic2 ? 0.5f : 1f) : 0f;
-			float share2 = dynamic2 ? (dynamic1 ? 0.5f : 1f) : 0f;
+			// The lighter body gives way more.
+			float share1 = dynamic1 ? (dynamic2 ? r2.mass / (r1.mass + r2.mass) : 1f) : 0f;
+			float share2 = dynamic2 ? (dynamic1 ? r1.mass / (r1.mass + r2.mass) : 1f) : 0f;
 			if (dynamic1)
 			{
 				r1.transform.position += normal * (depth * share1);
