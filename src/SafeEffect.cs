@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// ボールがインだった時の演出(表示し終わったら消える)
+/// </summary>
+public class SafeEffect : MonoBehaviour
+{
+	// 表示時間
+	private const float VIEW_TIME = 2.0f;
+	// 表示してからの時間
+	private float viewTime;
+
+	private void Update()
+	{
+		viewTime += Time.deltaTime;
+		if (viewTime >= VIEW_TIME)
+		{
+			Destroy(gameObject);
+		}
+	}
+
+	/// <summary>
+	/// 表示中か
+	/// </summary>
+	public bool IsViewDisplay()
+	{
+		return viewTime < VIEW_TIME;
+	}
+}
