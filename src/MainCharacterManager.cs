@@ -1,7 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
-using PatternUtility;
-using MathUtility;
 
 /*====================================================================
 	  メインキャラクター管理クラス

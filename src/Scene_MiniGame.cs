@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
-using TrueSync;
 
 public class Scene_MiniGame : StateBaseClass
 {
