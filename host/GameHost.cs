@@ -71,8 +71,17 @@ namespace Host
 						Call(words[1], words.Skip(2).ToArray());
 						break;
 					case "add":
-						GameObject go = new GameObject(words[1]);
-						go.AddComponent(FindType(words[1]));
+						EngineLoop.BeginBuild();
+						try
+						{
+							GameObject go = new GameObject(words[1]);
+							go.AddComponent(FindType(words[1]));
+							Placed.Give(go);
+						}
+						finally
+						{
+							EngineLoop.EndBuild();
+						}
 						Say("added " + words[1]);
 						break;
 					case "set":
@@ -239,6 +248,9 @@ namespace Host
 			if (type == typeof(float) && float.TryParse(text, NumberStyles.Float, inv, out float f)) { value = f; return true; }
 			if (type == typeof(bool) && bool.TryParse(text, out bool b)) { value = b; return true; }
 			if (type.IsEnum && Enum.TryParse(type, text, out object e) && Enum.IsDefined(type, e)) { value = e; return true; }
+			if (type == typeof(Vector2) && text.Split(',') is string[] xy && xy.Length == 2
+				&& float.TryParse(xy[0], NumberStyles.Float, inv, out float x) && float.TryParse(xy[1], NumberStyles.Float, inv, out float y)) { value = new Vector2(x, y); return true; }
+			if (typeof(UnityEngine.Object).IsAssignableFrom(type)) { value = Resources.Load(text, type); return true; }
 			return false;
 		}
 

@@ -209,6 +209,9 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 
+		/// <summary>Every component of the type on this object.</summary>
+		public T[] GetComponents<T>() { return m_GameObject.m_Components.FindAll(c => c is T && !c.m_Destroyed).ConvertAll(c => (T)(object)c).ToArray(); }
+
 		public T GetComponentInParent<T>()
 		{
 			for (Transform t = transform; t != null; t = t.m_Parent)

@@ -194,7 +194,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The registered asset of the path, else a blank placeholder of the type.</summary>
-		private static Object Load(string path, Type type)
+		public static Object Load(string path, Type type)
 		{
 			bool registered = builders.TryGetValue(path, out Func<Object> builder);
 			string key = registered ? path : path + "|" + type.Name;

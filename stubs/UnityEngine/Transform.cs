@@ -117,5 +117,12 @@ namespace UnityEngine
 	public sealed class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
+
+		/// <summary>The position from its anchors, here the parent's pivot: the local x and y.</summary>
+		public Vector2 anchoredPosition
+		{
+			get { return m_LocalPosition; }
+			set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
+		}
 	}
 }
