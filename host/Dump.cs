@@ -74,6 +74,9 @@ namespace Host
 					case InputField field:
 						sb.Append(prefix + "input=" + GameHost.Format(field.text));
 						break;
+					case tk2dSlicedSprite sliced:
+						sb.Append(prefix + "size=" + sliced.dimensions + " color=" + sliced.color);
+						break;
 					case tk2dBaseSprite sprite when sprite.CurrentSprite.name.Length > 0:
 						sb.Append(prefix + "sprite=" + sprite.CurrentSprite.name);
 						break;

@@ -39,6 +39,28 @@ namespace Host
 			return go.GetComponent<T>() ?? go.AddComponent<T>();
 		}
 
+		/// <summary>A bracket of two players, MYSELF left and ENEMY right: a line up from each,
+		/// a line from each to the middle, and the third line up to the winner's slot.</summary>
+		public static void TournamentLine(TournamentLine line)
+		{
+			Globals.SetField(line, "firstLine", Lines(line, "firstLine", 90f, 50f, new Vector3(-100f, 25f, 0f), new Vector3(100f, 25f, 0f)));
+			Globals.SetField(line, "secondLine", Lines(line, "secondLine", 0f, 100f, new Vector3(-50f, 50f, 0f), new Vector3(50f, 50f, 0f)));
+			Globals.SetField(line, "thirdLine", Lines(line, "thirdLine", 90f, 50f, new Vector3(0f, 75f, 0f))[0]);
+			Globals.SetField(line, "animationLine", Children<tk2dSlicedController>(line, "animationLine", new Vector3[3]));
+			Globals.SetField(line, "pointText", Children<TMPro.TextMeshPro>(line, "pointText", new Vector3(-100f, -20f, 0f), new Vector3(100f, -20f, 0f)));
+		}
+
+		private static tk2dSlicedController[] Lines(Component owner, string name, float angle, float length, params Vector3[] positions)
+		{
+			tk2dSlicedController[] lines = Children<tk2dSlicedController>(owner, name, positions);
+			foreach (tk2dSlicedController l in lines)
+			{
+				l.transform.localRotation = Quaternion.Euler(0f, 0f, angle);
+				l.Dimensions = new Vector2(length, 4f);
+			}
+			return lines;
+		}
+
 		/// <summary>The list is the content of a scroll view.</summary>
 		public static void InfiniteScroll(InfiniteScroll list)
 		{
