@@ -74,6 +74,12 @@ namespace Host
 					case InputField field:
 						sb.Append(prefix + "input=" + GameHost.Format(field.text));
 						break;
+					case SpriteRenderer renderer when renderer.sprite != null:
+						sb.Append(prefix + "sprite=" + renderer.sprite.name);
+						break;
+					case Renderer renderer:
+						sb.Append(prefix + "material=" + renderer.material.name + " color=" + renderer.material.color);
+						break;
 					case tk2dSlicedSprite sliced:
 						sb.Append(prefix + "size=" + sliced.dimensions + " color=" + sliced.color);
 						break;

@@ -61,6 +61,58 @@ namespace Host
 			return lines;
 		}
 
+		/// <summary>Two graffiti collections (three and two pictures) and three desks.</summary>
+		public static void DeskGraffiti(DeskGraffiti desk)
+		{
+			tk2dSpriteCollectionData[] collections = Children<tk2dSpriteCollectionData>(desk, "collection", new Vector3[2]);
+			collections[0].spriteDefinitions = new[] { Picture("graffiti_a0"), Picture("graffiti_a1"), Picture("graffiti_a2") };
+			collections[1].spriteDefinitions = new[] { Picture("graffiti_b0"), Picture("graffiti_b1") };
+			Globals.SetField(desk, "arrayCollectionData", collections);
+			Globals.SetField(desk, "arraySprite", Children<tk2dSprite>(desk, "desk", new Vector3(-2f, 0f, 0f), Vector3.zero, new Vector3(2f, 0f, 0f)));
+		}
+
+		private static tk2dSpriteDefinition Picture(string name)
+		{
+			return new tk2dSpriteDefinition { name = name };
+		}
+
+		/// <summary>Two cars and the usual and the rare paint.</summary>
+		public static void TrainScript(TrainScript train)
+		{
+			GameObject body = Child<Transform>(train, "trainObj", Vector3.zero).gameObject;
+			Globals.SetField(train, "trainObj", body);
+			Globals.SetField(train, "trainMesh", Children<MeshRenderer>(body.transform, "car", Vector3.zero, new Vector3(0f, 0f, 3f)));
+			Globals.SetField(train, "trainMaterial", new[] { new Material { name = "train_usual" }, new Material { name = "train_rare" } });
+		}
+
+		/// <summary>Two rows of three people.</summary>
+		public static void AudienceManager(AudienceManager audience)
+		{
+			Transform[] rows = Children<Transform>(audience, "row", Vector3.zero, new Vector3(0f, 1f, 1f));
+			foreach (Transform row in rows)
+			{
+				Children<tk2dSprite>(row, "people", new Vector3(-1f, 0f, 0f), Vector3.zero, new Vector3(1f, 0f, 0f));
+			}
+			Globals.SetField(audience, "AudienceObj", System.Array.ConvertAll(rows, r => r.gameObject));
+		}
+
+		/// <summary>The kicker's four poses, and where the kicker and the ball start, meet and end.</summary>
+		public static void AccessAnimation(AccessAnimation kick)
+		{
+			tk2dSpriteController ball = Child<tk2dSpriteController>(kick, "ball", Vector3.zero);
+			ball.TextureName = "ball";
+			Globals.SetField(kick, "ball", ball);
+			Globals.SetField(kick, "charaSpriteList", System.Array.ConvertAll(new[] { "stand", "run", "jump", "kick" }, n => new Sprite { name = "chara_" + n }));
+			Globals.SetField(kick, "charaMoveAnchor", Children<Transform>(kick, "charaMoveAnchor", new Vector3(-300f, 0f, 0f), new Vector3(-150f, 0f, 0f), new Vector3(-100f, 0f, 0f)));
+			Globals.SetField(kick, "ballMoveAnchor", Children<Transform>(kick, "ballMoveAnchor", new Vector3(300f, 0f, 0f), new Vector3(-120f, 0f, 0f), new Vector3(400f, 100f, 0f)));
+		}
+
+		/// <summary>The pole, the backboard and the ring.</summary>
+		public static void GoalScript(GoalScript goal)
+		{
+			Globals.SetField(goal, "parts", Children<MeshRenderer>(goal, "parts", Vector3.zero, new Vector3(0f, 3f, 0f), new Vector3(0f, 2.5f, 0.5f)));
+		}
+
 		/// <summary>The list is the content of a scroll view.</summary>
 		public static void InfiniteScroll(InfiniteScroll list)
 		{
