@@ -261,6 +261,7 @@ namespace Host
 				case null: return "null";
 				case float f: return f.ToString("0.###", CultureInfo.InvariantCulture);
 				case string s: return "\"" + s.Replace("\n", "\\n").Replace("\r", "") + "\"";
+				case UnityEngine.Object o: return o.ToString();
 				case System.Collections.IEnumerable list: return "[" + string.Join(", ", list.Cast<object>().Select(Format)) + "]";
 				default: return value.ToString();
 			}

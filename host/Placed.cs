@@ -113,6 +113,12 @@ namespace Host
 			Globals.SetField(goal, "parts", Children<MeshRenderer>(goal, "parts", Vector3.zero, new Vector3(0f, 3f, 0f), new Vector3(0f, 2.5f, 0.5f)));
 		}
 
+		/// <summary>A model with a body mesh (also the CharaUniform prefab).</summary>
+		public static void CharaUniform(CharaUniform chara)
+		{
+			Child<SkinnedMeshRenderer>(chara, "body", Vector3.zero);
+		}
+
 		/// <summary>The list is the content of a scroll view.</summary>
 		public static void InfiniteScroll(InfiniteScroll list)
 		{

@@ -59,7 +59,8 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 
-		/// <summary>This renderer's own copy of its material, made on first use, as in Unity.</summary>
+		/// <summary>This renderer's own copy of its material, made on first use, as in Unity (a
+		/// material set here is shared until then).</summary>
 		public Material material
 		{
 			get
@@ -73,7 +74,7 @@ namespace UnityEngine
 			set
 			{
 				m_SharedMaterial = value;
-				m_Material = value;
+				m_Material = null;
 			}
 		}
 	}
