@@ -1,0 +1,128 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// What the scenes that are not in src/ (title, tournament, lists) give the components that
+	/// `add` places: each public static method named after a component type gets that component
+	/// of the new object and sets only the arrays, children and values its jobs cannot run
+	/// without. Blank placeholders fill the rest afterwards, as in a loaded scene.
+	/// </summary>
+	public static partial class Placed
+	{
+		public static void Give(GameObject go)
+		{
+			foreach (Component c in go.transform.GetComponents<Component>())
+			{
+				typeof(Placed).GetMethod(c.GetType().Name, BindingFlags.Public | BindingFlags.Static)?.Invoke(null, new object[] { c });
+			}
+		}
+
+		/// <summary>Children named name0, name1, … with the component, at the positions.</summary>
+		private static T[] Children<T>(Component owner, string name, params Vector3[] positions) where T : Component
+		{
+			T[] children = new T[positions.Length];
+			for (int i = 0; i < positions.Length; i++)
+			{
+				children[i] = Child<T>(owner, name + i, positions[i]);
+			}
+			return children;
+		}
+
+		private static T Child<T>(Component owner, string name, Vector3 position) where T : Component
+		{
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(owner.transform, false);
+			go.transform.localPosition = position;
+			return go.GetComponent<T>() ?? go.AddComponent<T>();
+		}
+
+		/// <summary>A bracket of two players, MYSELF left and ENEMY right: a line up from each,
+		/// a line from each to the middle, and the third line up to the winner's slot.</summary>
+		public static void TournamentLine(TournamentLine line)
+		{
+			Globals.SetField(line, "firstLine", Lines(line, "firstLine", 90f, 50f, new Vector3(-100f, 25f, 0f), new Vector3(100f, 25f, 0f)));
+			Globals.SetField(line, "secondLine", Lines(line, "secondLine", 0f, 100f, new Vector3(-50f, 50f, 0f), new Vector3(50f, 50f, 0f)));
+			Globals.SetField(line, "thirdLine", Lines(line, "thirdLine", 90f, 50f, new Vector3(0f, 75f, 0f))[0]);
+			Globals.SetField(line, "animationLine", Children<tk2dSlicedController>(line, "animationLine", new Vector3[3]));
+			Globals.SetField(line, "pointText", Children<TMPro.TextMeshPro>(line, "pointText", new Vector3(-100f, -20f, 0f), new Vector3(100f, -20f, 0f)));
+		}
+
+		private static tk2dSlicedController[] Lines(Component owner, string name, float angle, float length, params Vector3[] positions)
+		{
+			tk2dSlicedController[] lines = Children<tk2dSlicedController>(owner, name, positions);
+			foreach (tk2dSlicedController l in lines)
+			{
+				l.transform.localRotation = Quaternion.Euler(0f, 0f, angle);
+				l.Dimensions = new Vector2(length, 4f);
+			}
+			return lines;
+		}
+
+		/// <summary>Two graffiti collections (three and two pictures) and three desks.</summary>
+		public static void DeskGraffiti(DeskGraffiti desk)
+		{
+			tk2dSpriteCollectionData[] collections = Children<tk2dSpriteCollectionData>(desk, "collection", new Vector3[2]);
+			collections[0].spriteDefinitions = new[] { Picture("graffiti_a0"), Picture("graffiti_a1"), Picture("graffiti_a2") };
+			collections[1].spriteDefinitions = new[] { Picture("graffiti_b0"), Picture("graffiti_b1") };
+			Globals.SetField(desk, "arrayCollectionData", collections);
+			Globals.SetField(desk, "arraySprite", Children<tk2dSprite>(desk, "desk", new Vector3(-2f, 0f, 0f), Vector3.zero, new Vector3(2f, 0f, 0f)));
+		}
+
+		private static tk2dSpriteDefinition Picture(string name)
+		{
+			return new tk2dSpriteDefinition { name = name };
+		}
+
+		/// <summary>Two cars and the usual and the rare paint.</summary>
+		public static void TrainScript(TrainScript train)
+		{
+			GameObject body = Child<Transform>(train, "trainObj", Vector3.zero).gameObject;
+			Globals.SetField(train, "trainObj", body);
+			Globals.SetField(train, "trainMesh", Children<MeshRenderer>(body.transform, "car", Vector3.zero, new Vector3(0f, 0f, 3f)));
+			Globals.SetField(train, "trainMaterial", new[] { new Material { name = "train_usual" }, new Material { name = "train_rare" } });
+		}
+
+		/// <summary>Two rows of three people.</summary>
+		public static void AudienceManager(AudienceManager audience)
+		{
+			Transform[] rows = Children<Transform>(audience, "row", Vector3.zero, new Vector3(0f, 1f, 1f));
+			foreach (Transform row in rows)
+			{
+				Children<tk2dSprite>(row, "people", new Vector3(-1f, 0f, 0f), Vector3.zero, new Vector3(1f, 0f, 0f));
+			}
+			Globals.SetField(audience, "AudienceObj", System.Array.ConvertAll(rows, r => r.gameObject));
+		}
+
+		/// <summary>The kicker's four poses, and where the kicker and the ball start, meet and end.</summary>
+		public static void AccessAnimation(AccessAnimation kick)
+		{
+			tk2dSpriteController ball = Child<tk2dSpriteController>(kick, "ball", Vector3.zero);
+			ball.TextureName = "ball";
+			Globals.SetField(kick, "ball", ball);
+			Globals.SetField(kick, "charaSpriteList", System.Array.ConvertAll(new[] { "stand", "run", "jump", "kick" }, n => new Sprite { name = "chara_" + n }));
+			Globals.SetField(kick, "charaMoveAnchor", Children<Transform>(kick, "charaMoveAnchor", new Vector3(-300f, 0f, 0f), new Vector3(-150f, 0f, 0f), new Vector3(-100f, 0f, 0f)));
+			Globals.SetField(kick, "ballMoveAnchor", Children<Transform>(kick, "ballMoveAnchor", new Vector3(300f, 0f, 0f), new Vector3(-120f, 0f, 0f), new Vector3(400f, 100f, 0f)));
+		}
+
+		/// <summary>The pole, the backboard and the ring.</summary>
+		public static void GoalScript(GoalScript goal)
+		{
+			Globals.SetField(goal, "parts", Children<MeshRenderer>(goal, "parts", Vector3.zero, new Vector3(0f, 3f, 0f), new Vector3(0f, 2.5f, 0.5f)));
+		}
+
+		/// <summary>A model with a body mesh (also the CharaUniform prefab).</summary>
+		public static void CharaUniform(CharaUniform chara)
+		{
+			Child<SkinnedMeshRenderer>(chara, "body", Vector3.zero);
+		}
+
+		/// <summary>The list is the content of a scroll view.</summary>
+		public static void InfiniteScroll(InfiniteScroll list)
+		{
+			list.transform.SetParent(new GameObject("ScrollView").AddComponent<ScrollRect>().transform, false);
+		}
+	}
+}
