@@ -101,7 +101,7 @@ public class BallScript : MonoBehaviour
 	/// </summary>
 	public void UpdateMethod()
 	{
-		if (IsBound || rigid.isKinematic)
+		if (rigid.isKinematic)
 		{
 			return;
 		}
@@ -148,7 +148,7 @@ public class BallScript : MonoBehaviour
 		}
 		floorY = _col.contacts[0].point.y;
 		// 試合中でなければ落ちた場所を伝えない
-		if (SingletonCustom<MainGameManager>.Instance == null || IsBound)
+		if (SingletonCustom<MainGameManager>.Instance == null || rigid.isKinematic)
 		{
 			return;
 		}
@@ -171,7 +171,7 @@ public class BallScript : MonoBehaviour
 		rigid.isKinematic = true;
 		IsBound = true;
 		transform.SetParent(_chara.transform, true);
-		transform.localPosition = new Vector3(0.0f, _chara.GetCharaHeight() * 0.5f, _chara.GetCharaBodySize() * 0.5f + BallSize());
+		transform.localPosition = new Vector3(0.0f, _chara.GetCharaHeight() * 0.5f, _chara.GetCharaBodySize() * 0.5f + BallSize() * 1.5f);
 	}
 
 	/// <summary>
@@ -180,7 +180,7 @@ public class BallScript : MonoBehaviour
 	public void SettingThrowPosition()
 	{
 		CharacterScript chara = transform.parent.GetComponent<CharacterScript>();
-		transform.localPosition = new Vector3(0.0f, chara.GetCharaHeight(), chara.GetCharaBodySize() * 0.5f + BallSize());
+		transform.localPosition = new Vector3(0.0f, chara.GetCharaHeight(), chara.GetCharaBodySize() * 0.5f + BallSize() * 1.5f);
 	}
 
 	/// <summary>

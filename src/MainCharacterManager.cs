@@ -383,7 +383,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 			if ( checkOutOfBoundsCnt == 0 )
 			{
 				//アンテナの内側にいるかを判定
-				if ( CAC.FM.CheckAntennaInsideArea( CAC.BM.GetBallPos() ) )
+				if ( CAC.FM.CheckAntennaInsideArea( CAC.BM.GetBallPos( false ) ) )
 				{
 					CAC.Ball.IsPassingOutAntenna = false;
 				}
@@ -407,7 +407,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 			if ( checkOutOfBoundsCnt == 1 )
 			{
 				//アンテナの内側にいるかを判定
-				if ( CAC.FM.CheckAntennaInsideArea( CAC.BM.GetBallPos() ) )
+				if ( CAC.FM.CheckAntennaInsideArea( CAC.BM.GetBallPos( false ) ) )
 				{
 					CAC.Ball.IsPassingOutAntenna = false;
 				}
