@@ -119,6 +119,44 @@ namespace Host
 			Child<SkinnedMeshRenderer>(chara, "body", Vector3.zero);
 		}
 
+		/// <summary>The four dialogs, three help pages and the two uniform unlock pages, all hidden
+		/// until shown; the page-change touch, hidden; a point and a victory text; two mannequin
+		/// anchors a row; and the mannequin prefab.</summary>
+		public static void TournamentRewardDialog(TournamentRewardDialog dialog)
+		{
+			Globals.SetField(dialog, "pageObjList", new[]
+			{
+				new TournamentRewardDialog.PageObj { page = Hidden(dialog, "helpPage0", "helpPage1", "helpPage2") },
+				new TournamentRewardDialog.PageObj { page = Hidden(dialog, "uniformPage0", "uniformPage1") },
+			});
+			Globals.SetField(dialog, "dialogList", Hidden(dialog, "helpDialog", "nationalHelpDialog", "rewardDialog", "nationalRewardDialog"));
+			Globals.SetField(dialog, "pageChange", Hidden(dialog, "pageChange")[0]);
+			Globals.SetField(dialog, "pointText", new TMPro.TextMeshPro[1]);
+			Globals.SetField(dialog, "tournamentVictoryNumText", new TMPro.TextMeshPro[1]);
+			Globals.SetField(dialog, "charaAnchors", new Transform[2]);
+			Globals.SetField(dialog, "charaAnchors2", new Transform[2]);
+			Resources.Register(ResourceName.CHARA_UNIFORM, () =>
+			{
+				GameObject model = new GameObject("CharaUniform");
+				model.AddComponent<CharaUniform>();
+				Give(model);
+				return model;
+			});
+		}
+
+		private static GameObject[] Hidden(Component owner, params string[] names)
+		{
+			GameObject[] objects = System.Array.ConvertAll(names, n => Child<Transform>(owner, n, Vector3.zero).gameObject);
+			System.Array.ForEach(objects, o => o.SetActive(false));
+			return objects;
+		}
+
+		/// <summary>Item 2 of the item list.</summary>
+		public static void ItemInfomation(ItemInfomation info)
+		{
+			Globals.SetField(info, "itemData", SingletonCustom<ItemListManager>.Instance.GetData(2));
+		}
+
 		/// <summary>The list is the content of a scroll view.</summary>
 		public static void InfiniteScroll(InfiniteScroll list)
 		{

@@ -14,7 +14,7 @@ public class ItemInfomation : MonoBehaviour
     [SerializeField]
     tk2dSprite itemImage = null;
 
-    void OnEnbale()
+    void OnEnable()
     {
         // Either text field may be left unset. Only the assigned ones are filled.
         if (itemDesc != null) {

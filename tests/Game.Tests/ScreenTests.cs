@@ -53,6 +53,48 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RewardDialogShowsEachTournamentsPageAndPointsAndWalksTheHelpPages()
+		{
+			Run run = new Run("add TournamentRewardDialog", "wait 0.1");
+			Assert.Equal("Uniform/uniform_38_girl", Obj("charaAnchors21").GetComponentInChildren<SkinnedMeshRenderer>().material.name);
+			string[] shown = { "helpDialog", "rewardDialog", "helpDialog", "rewardDialog", "nationalHelpDialog", "nationalRewardDialog" };
+			for (int i = 0; i < 6; i++)
+			{
+				run.Do("call TournamentRewardDialog.Open " + (GameSaveData.TournamentType)(i / 2) + " " + (i % 2 == 0), "wait 0.3");
+				Assert.Equal(shown[i], Run.Find<TournamentRewardDialog>().GetDialog().name);
+				Assert.Equal(TournamentRewardDialog.REWARD_POINT[i / 2] + "P", Text("pointText0"));
+				Assert.Equal("0回", Text("tournamentVictoryNumText0"));
+				run.Do("call TournamentRewardDialog.Close", "wait 0.3");
+			}
+			run.Do("call TournamentRewardDialog.Open NATIONAL_COMPE true", "wait 0.3");
+			run.Do("call TournamentRewardDialog.ClickPageChange", "call TournamentRewardDialog.ClickPageChange", "call TournamentRewardDialog.ClickPageChange");
+			Assert.Equal("helpPage2", Run.Find<TournamentRewardDialog>().GetDialog().name);
+			Assert.False(Obj("pageChange").activeSelf);
+		}
+
+		[Fact]
+		public void RewardDialogShowsAnUnlockedUniformsPageOnceOnly()
+		{
+			Run run = new Run("add TournamentRewardDialog", "call GameSaveData.SetTournamentBattleResult 2 0 2 0 NATIONAL_COMPE false true",
+				"call TournamentRewardDialog.Open NATIONAL_COMPE false", "wait 0.3", "call TournamentRewardDialog.ClickPageChange");
+			Assert.Equal("uniformPage0", Run.Find<TournamentRewardDialog>().GetDialog().name);
+			Assert.Equal("1回", Text("tournamentVictoryNumText0"));
+			Assert.False(Obj("pageChange").activeSelf);
+			run.Do("call TournamentRewardDialog.Close", "wait 0.3", "call TournamentRewardDialog.Open NATIONAL_COMPE false", "wait 0.3");
+			Assert.False(Obj("pageChange").activeSelf);
+			run.Do("call TournamentRewardDialog.ClickPageChange");
+			Assert.Equal("nationalRewardDialog", Run.Find<TournamentRewardDialog>().GetDialog().name);
+		}
+
+		[Fact]
+		public void ItemInfomationShowsItsItemWhenEnabled()
+		{
+			new Run("add ItemInfomation");
+			Assert.Equal("サポーター", Obj("itemName").GetComponent<TextMesh>().text);
+			Assert.Equal("サポーター 守備が上がる", Obj("itemDesc").GetComponent<TextMesh>().text);
+		}
+
+		[Fact]
 		public void DeskGraffitiPicksAPictureForEachDeskAndPicksAgain()
 		{
 			Run run = new Run("add DeskGraffiti", "wait 0.1");
