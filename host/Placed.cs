@@ -46,8 +46,8 @@ namespace Host
 			Globals.SetField(line, "firstLine", Lines(line, "firstLine", 90f, 50f, new Vector3(-100f, 25f, 0f), new Vector3(100f, 25f, 0f)));
 			Globals.SetField(line, "secondLine", Lines(line, "secondLine", 0f, 100f, new Vector3(-50f, 50f, 0f), new Vector3(50f, 50f, 0f)));
 			Globals.SetField(line, "thirdLine", Lines(line, "thirdLine", 90f, 50f, new Vector3(0f, 75f, 0f))[0]);
-			Globals.SetField(line, "animationLine", Children<tk2dSlicedController>(line, "animationLine", new Vector3[3]));
-			Globals.SetField(line, "pointText", Children<TMPro.TextMeshPro>(line, "pointText", new Vector3(-100f, -20f, 0f), new Vector3(100f, -20f, 0f)));
+			Globals.SetField(line, "animationLine", new tk2dSlicedController[3]);
+			Globals.SetField(line, "pointText", new TMPro.TextMeshPro[2]);
 		}
 
 		private static tk2dSlicedController[] Lines(Component owner, string name, float angle, float length, params Vector3[] positions)
