@@ -25,7 +25,7 @@ public class CharaUniform : MonoBehaviour
 	public static void SetUniform(Transform _body, int _uniformNo, bool _isFemale, bool _flag, bool _isLibero, int _teamNo)
 	{
 		string name = string.Format(UNIFORM_MATERIAL, _uniformNo, _isFemale ? "girl" : "boy") + (_isLibero ? LIBERO : "");
-		Material uniform = (Material)Resources.Load(name, typeof(Material));
+		Material uniform = Resources.Load<Material>(name);
 		foreach (SkinnedMeshRenderer model in _body.GetComponentsInChildren<SkinnedMeshRenderer>(true))
 		{
 			model.material = uniform;
