@@ -40,7 +40,7 @@ namespace Host
 			Keep(new GameObject("NiftyNetwork")).AddComponent<NiftyNetwork>();
 		}
 
-		private static GameObject NewChild(GameObject parent, string name)
+		internal static GameObject NewChild(GameObject parent, string name)
 		{
 			GameObject child = new GameObject(name);
 			child.transform.SetParent(parent.transform, false);

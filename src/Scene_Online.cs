@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Xml.Serialization;
 using UnityEngine;
-using CsvReadWrite;
 
 /// <summary>
 /// Drives the online mode: picks the first screen from saved flags and the previous scene, switches

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// プロフィールの編集のダイアログ
+/// </summary>
+public class OnlineEditableDialog : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// ポイントのダイアログ
+/// </summary>
+public class OnlinePointDialog : MonoBehaviour
+{
+}

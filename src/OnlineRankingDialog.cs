@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// ランキングの学校のダイアログ
+/// </summary>
+public class OnlineRankingDialog : MonoBehaviour
+{
+}
