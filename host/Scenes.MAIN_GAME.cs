@@ -25,7 +25,14 @@ namespace Host
 				ResultManager result = new GameObject("ResultManager").AddComponent<ResultManager>();
 				Globals.SetField(result, "getPointList", new TMPro.TextMeshPro[2]);
 				Globals.SetField(result, "charaNameList", new TMPro.TextMeshPro[2]);
+				Globals.SetField(result, "scoreTable", ScoreTable(result));
 				return result.gameObject;
+			});
+			Resources.Register("PauseManager", () =>
+			{
+				PauseManager pause = new GameObject("PauseManager").AddComponent<PauseManager>();
+				Globals.SetField(pause, "scoreTable", ScoreTable(pause));
+				return pause.gameObject;
 			});
 
 			Scene_MainGame scene = new GameObject("MainGame").AddComponent<Scene_MainGame>();
@@ -47,6 +54,16 @@ namespace Host
 			Globals.SetField(Add<GameUiManager>(scene), "playerMark", new GameObject[2]);
 			Add<AudienceManager>(scene);
 			Add<SchoolDataDialog>(scene);
+		}
+
+		/// <summary>The score table shows five sets.</summary>
+		private static ScoreTable ScoreTable(Component parent)
+		{
+			ScoreTable table = Add<ScoreTable>(parent);
+			Globals.SetField(table, "scorePlayerTM0", new TMPro.TextMeshPro[5]);
+			Globals.SetField(table, "scorePlayerTM1", new TMPro.TextMeshPro[5]);
+			Globals.SetField(table, "slashAnchorList", new GameObject[5]);
+			return table;
 		}
 
 		private static T Add<T>(Component parent) where T : Component
