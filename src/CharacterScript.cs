@@ -1440,7 +1440,7 @@ public class CharacterScript : MonoBehaviour
 		if(CAC.MGM.CheckGameState(MainGameManager.GameState.IN_PLAY) && !CAC.MCM.CheckLastTouched()) {
 			// && binds before ||. The check is true when the team's own last hit will land outside
 			// the opponent's court, or whenever the ball will land in this team's court.
-			if(CAC.Ball.GetLastHitChara().TeamNo == teamNo && !CAC.FM.CheckInCourt(CAC.BM.GetBallDropPrediPos(), (float)(1 - teamNo)) || CAC.FM.CheckInCourt(CAC.BM.GetBallDropPrediPos(), (float)teamNo)) {
+			if(CAC.Ball.GetLastHitChara().TeamNo == teamNo && !CAC.FM.CheckInCourt(CAC.BM.GetBallDropPrediPos(), (float)(1 - teamNo), 0f) || CAC.FM.CheckInCourt(CAC.BM.GetBallDropPrediPos(), (float)teamNo, 0f)) {
 				if(CAC.Ball.GetLastControlChara().teamNo != teamNo || !CAC.Ball.IsServeBall) {
 					// During a serve the move delay is ignored.
 					if(GetMoveInterval() <= 0f || CAC.Ball.IsServeBall) {
@@ -1747,7 +1747,7 @@ public class CharacterScript : MonoBehaviour
 		}
 
 		//自コート内に落ちてくる場合はボールに対応する
-		if(CAC.FM.CheckInCourt(CAC.BM.GetBallDropPrediPos(), (float)teamNo) || CAC.Ball.GetLastHitChara().teamNo == teamNo) {
+		if(CAC.FM.CheckInCourt(CAC.BM.GetBallDropPrediPos(), (float)teamNo, 0f) || CAC.Ball.GetLastHitChara().teamNo == teamNo) {
 			// 落下中
 			if(isAttack) {
 				if(CAC.Ball.GetRigid().velocity.y < 0f) {
@@ -2101,6 +2101,9 @@ public class CharacterScript : MonoBehaviour
 					Spike() ;
 				} else {
 					gaugeValue = 1f ;
+					if(!CAC.MCM.IsPlayer(teamNo)) {
+						ChoiceTossTarget() ;
+					}
 					Toss() ;
 				}
 			} else {
@@ -2135,8 +2138,8 @@ public class CharacterScript : MonoBehaviour
 			}
 			_isMiss = CalcManager.IsPerCheck(_blockMissPer);
 			_isNice = CalcManager.IsPerCheck(_blockNicePer);
-			Debug.Log("ブロック : _isNice(" +  _blockMissPer + ") = " + _isMiss + " : _isMiss(" +  _blockNicePer + ") = " + _isNice) ;
-			Block(_isMiss, _isNice);
+			Debug.Log("ブロック : _isMiss(" +  _blockMissPer + ") = " + _isMiss + " : _isNice(" +  _blockNicePer + ") = " + _isNice) ;
+			Block(_isNice, _isMiss);
 		} else if(CheckPositionType(GameDataParams.PositionType.LIBERO)) {
 			if(CAC.MCM.CheckLastTouched()) {
 				AttackAction(0f, true) ;
