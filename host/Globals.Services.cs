@@ -13,6 +13,7 @@ namespace Host
 		static partial void CreateServices()
 		{
 			GameObject dmObject = Keep(new GameObject("DM"));
+			dmObject.transform.position = UiPlane;
 			GameObject dialog = NewChild(dmObject, "dialog");
 			dialog.SetActive(false);
 			GameObject backFade = NewChild(dmObject, "backFade");
@@ -34,7 +35,7 @@ namespace Host
 			SetField(dm, "buttons", buttons);
 			SetField(dm, "buttonTexts", buttonTexts);
 
-			Keep(new GameObject("CharacterManager")).AddComponent<CharacterManager>();
+			Keep(new GameObject("CharacterManager")).AddComponent<CharacterManager>().transform.position = UiPlane;
 			Keep(new GameObject("TouchManager")).AddComponent<TouchManager>();
 			Keep(new GameObject("AdManager")).AddComponent<AdManager>();
 			Keep(new GameObject("NiftyNetwork")).AddComponent<NiftyNetwork>();

@@ -36,8 +36,15 @@ namespace Host
 			});
 
 			Scene_MainGame scene = new GameObject("MainGame").AddComponent<Scene_MainGame>();
+			scene.transform.position = Globals.UiPlane;
 			BuildField();
-			Globals.SetField(Add<ControllerManager>(scene), "stickObj", new ControllerManager.StickObj[2]);
+			ControllerManager controller = Add<ControllerManager>(scene);
+			Globals.SetField(controller, "stickObj", new ControllerManager.StickObj[2]);
+			// The whole screen takes touches.
+			BoxCollider touchArea = Child(controller.transform, "touchArea", Vector3.zero).gameObject.AddComponent<BoxCollider>();
+			touchArea.size = new Vector3(Screen.width, Screen.height, 1f);
+			touchArea.enabled = false;
+			Globals.SetField(controller, "touchArea", touchArea.gameObject);
 
 			MainCharacterManager characters = Add<MainCharacterManager>(scene);
 			Globals.SetField(characters, "cursor", new CharacterCursor[2]);

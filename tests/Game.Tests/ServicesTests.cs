@@ -25,7 +25,7 @@ namespace Game.Tests
 				DM.PARAM_LIST.BUTTON_TEXT, DM.List("はい", "いいえ"));
 			open();
 			run.Do("wait 0.3", "dump");
-			Assert.Contains("DM/dialog/button0/text (-160, -100, 0) text=\"はい\"", run.Output);
+			Assert.Contains("DM/dialog/button0/text (-160, -100, 1000) text=\"はい\"", run.Output);
 			run.Do("touch 800 440", "wait 0.3");
 			Assert.True(yesSawPause);
 			Assert.Equal(pause, scenes.GetNowLayerCloseCallBack());
