@@ -45,7 +45,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Puts the live ball at a spot, last hit by team 0's server, and runs a few frames.</summary>
-		private static Run Play(System.Func<Vector3> at, bool serve, int touches = 0)
+		private static Run Play(System.Func<Vector3> at, bool serve, int touches = 0, int lastTeam = 0, System.Action<CharacterScript> before = null, float wait = 0.3f)
 		{
 			Run run = Match();
 			MainGameManager game = Run.Find<MainGameManager>();
@@ -54,12 +54,15 @@ namespace Game.Tests
 			Run.Find<BallManager>().Release();
 			BallScript ball = Run.Find<BallManager>().GetBall();
 			ball.transform.position = at();
+			// The ball starts on that side, as if it had crossed the net above it.
+			Host.Globals.SetField(characters, "checkOutOfBoundsCnt", ball.transform.position.z > 0f ? 1 : 0);
 			ball.ResetVelocity();
-			ball.SetLastHitChara(characters.CharaList[0].charas[0]);
-			ball.SetLastControlChara(characters.CharaList[0].charas[0]);
+			ball.SetLastHitChara(characters.CharaList[lastTeam].charas[0]);
+			ball.SetLastControlChara(characters.CharaList[lastTeam].charas[0]);
 			ball.IsServeBall = serve;
 			characters.BallTouchCnt = touches;
-			run.Host.Wait(0.3f);
+			before?.Invoke(characters.CharaList[1].charas[2]);
+			run.Host.Wait(wait);
 			return run;
 		}
 
@@ -89,6 +92,42 @@ namespace Game.Tests
 
 			Play(() => new Vector3(7f, 0.3f, 4f), false);
 			Assert.Equal(new[] { 0, 1 }, Run.Find<MainGameManager>().GetNowSetScore());
+		}
+	
+		/// <summary>Team 1's front player (slot 2): a block, a spike touched below the net, chasing a drop.</summary>
+		[Fact]
+		public void CharacterContactRules()
+		{
+			// A missed block keeps the ball on its way; only a nice block pushes it down.
+			Play(() => Chest(1, 2) + Vector3.up * 0.3f, false, 0, 0, c =>
+			{
+				c.SetActionState(CharacterScript.ActionState.JUMP);
+				object status = c.GetStatusData();
+				Host.Globals.SetField(status, "blockMissPer", 1000f);
+				Host.Globals.SetField(status, "blockNicePer", -1000f);
+				Host.Globals.SetField(c, "statusData", status);
+				Run.Find<BallManager>().GetBall().GetRigid().velocity = new Vector3(0f, 0f, 10f);
+			}, 0.05f);
+			Assert.True(Run.Find<BallManager>().GetBall().GetRigid().velocity.y > -2f);
+
+			// A CPU spike touched below the net on a middle touch turns into a toss to a teammate.
+			Run run = Play(() => Chest(1, 2), false, 1, 1, c => c.SetActionState(CharacterScript.ActionState.SPIKE));
+			Assert.DoesNotContain("Exception", run.Output);
+			Assert.True(Run.Find<BallManager>().GetBall().GetRigid().velocity.y > 0f, run.Output);
+
+			// A ball dropping in the other court is not chased.
+			Match();
+			CharacterScript chara = Run.Find<MainCharacterManager>().CharaList[1].charas[2];
+			Run.Find<MainGameManager>().ChangeStateInPlay();
+			BallScript ball = Run.Find<BallManager>().GetBall();
+			ball.SetLastHitChara(Run.Find<MainCharacterManager>().CharaList[0].charas[0]);
+			ball.SetLastControlChara(ball.GetLastHitChara());
+			ball.IsServeBall = false;
+			chara.ResetMoveInterval(0f);
+			Run.Find<BallManager>().SetDropPrediPos(new Vector3(0f, 0f, -4f));
+			Assert.False(chara.CheckMoveBallDropPorediPos());
+			Run.Find<BallManager>().SetDropPrediPos(new Vector3(0f, 0f, 4f));
+			Assert.True(chara.CheckMoveBallDropPorediPos());
 		}
 	}
 }
