@@ -135,6 +135,12 @@ namespace Host
 			Globals.SetField(dialog, "tournamentVictoryNumText", new TMPro.TextMeshPro[1]);
 			Globals.SetField(dialog, "charaAnchors", new Transform[2]);
 			Globals.SetField(dialog, "charaAnchors2", new Transform[2]);
+			RegisterCharaUniform();
+		}
+
+		/// <summary>The CharaUniform prefab: a model with a body mesh.</summary>
+		internal static void RegisterCharaUniform()
+		{
 			Resources.Register(ResourceName.CHARA_UNIFORM, () =>
 			{
 				GameObject model = new GameObject("CharaUniform");
