@@ -77,8 +77,8 @@ namespace Host
 					case SpriteRenderer renderer when renderer.sprite != null:
 						sb.Append(prefix + "sprite=" + renderer.sprite.name);
 						break;
-					// A renderer shows only a material that the game gave it.
-					case Renderer renderer when renderer.material.name != renderer.name:
+					// An enabled renderer shows only a material that the game gave it.
+					case Renderer renderer when renderer.enabled && renderer.material.name != renderer.name:
 						sb.Append(prefix + "material=" + renderer.material.name + " color=" + renderer.material.color);
 						break;
 					case tk2dSlicedSprite sliced:

@@ -99,6 +99,10 @@ namespace Host
 						EngineLoop.Tick(FrameTime);
 						break;
 					case "apppause":
+						if (words.Length > 2)
+						{
+							Away(double.Parse(words[2], CultureInfo.InvariantCulture));
+						}
 						EngineLoop.Broadcast("OnApplicationPause", bool.Parse(words[1]));
 						break;
 					case "dump":
@@ -113,6 +117,27 @@ namespace Host
 				Failed = true;
 				Exception inner = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
 				Say("! " + line + ": " + inner.GetType().Name + ": " + inner.Message);
+			}
+		}
+
+		/// <summary>
+		/// The app was away for the seconds: the device clock moved on by that much while no frame
+		/// ran, so the clock times that the scripts keep (their DateTime fields) move back by it.
+		/// </summary>
+		private static void Away(double seconds)
+		{
+			foreach (GameObject go in EngineLoop.Objects.ToArray())
+			{
+				foreach (Component c in go.transform.GetComponents<Component>())
+				{
+					foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					{
+						if (f.FieldType == typeof(DateTime))
+						{
+							f.SetValue(c, ((DateTime)f.GetValue(c)).AddSeconds(-seconds));
+						}
+					}
+				}
 			}
 		}
 

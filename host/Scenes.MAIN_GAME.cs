@@ -26,6 +26,18 @@ namespace Host
 				Globals.SetField(result, "getPointList", new TMPro.TextMeshPro[2]);
 				Globals.SetField(result, "charaNameList", new TMPro.TextMeshPro[2]);
 				Globals.SetField(result, "scoreTable", ScoreTable(result));
+				// The buttons name themselves; the return and rematch buttons and the winner's mark
+				// show only when the result asks for them.
+				Transform buttons = Child(result.transform, "btnAnchor", Vector3.zero);
+				Globals.SetField(result, "btnAnchor", buttons);
+				Globals.SetField(result, "titleButton", Label(buttons, "titleButton", "タイトル", true));
+				Globals.SetField(result, "retryButton", Label(buttons, "retryButton", "リトライ", true));
+				Globals.SetField(result, "rtnButton", Label(buttons, "rtnButton", "戻る", false));
+				Globals.SetField(result, "reMatchButton", Label(buttons, "reMatchButton", "再試合", false));
+				tk2dSpriteController mark = Child(result.transform, "playerMarkBig", Vector3.zero).gameObject.AddComponent<tk2dSpriteController>();
+				mark.TextureName = "result_player0";
+				mark.gameObject.SetActive(false);
+				Globals.SetField(result, "playerMarkBig", mark);
 				return result.gameObject;
 			});
 			Resources.Register("PauseManager", () =>
@@ -37,6 +49,13 @@ namespace Host
 
 			Scene_MainGame scene = new GameObject("MainGame").AddComponent<Scene_MainGame>();
 			scene.transform.position = Globals.UiPlane;
+			// The debug panel and its parts, named by their labels, are hidden until their buttons open them.
+			scene.debugSelect = Label(scene.transform, "debugSelect", "デバッグ", false);
+			scene.formationSelect = Label(scene.debugSelect.transform, "formationSelect", "フォーメーション選択", false);
+			scene.speedMagSelect = Label(scene.debugSelect.transform, "speedMagSelect", "スピード", false);
+			scene.debugSpeedMagText = Label(scene.speedMagSelect.transform, "speedMagText", "", true).GetComponent<TMPro.TextMeshPro>();
+			scene.showVirtualStick = Label(scene.debugSelect.transform, "showVirtualStick", "仮想コントローラ", false);
+			scene.showVirtualStickText = Label(scene.showVirtualStick.transform, "showVirtualStickText", "", true).GetComponent<TMPro.TextMeshPro>();
 			BuildField();
 			ControllerManager controller = Add<ControllerManager>(scene);
 			Globals.SetField(controller, "stickObj", new ControllerManager.StickObj[2]);
@@ -78,6 +97,15 @@ namespace Host
 			GameObject go = new GameObject(typeof(T).Name);
 			go.transform.SetParent(parent.transform, false);
 			return go.AddComponent<T>();
+		}
+
+		/// <summary>A child that shows a text, shown or hidden.</summary>
+		private static GameObject Label(Transform parent, string name, string text, bool active)
+		{
+			GameObject go = Child(parent, name, Vector3.zero).gameObject;
+			go.AddComponent<TMPro.TextMeshPro>().text = text;
+			go.SetActive(active);
+			return go;
 		}
 
 		private static Transform Child(Transform parent, string name, Vector3 localPosition)

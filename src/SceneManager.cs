@@ -72,7 +72,9 @@ public class SceneManager : SingletonCustom<SceneManager>
 	{
 		yield return SingletonCustom<LoadingManager>.Instance.FadeOut(_fadeType);
 
+		// 新しいシーンはレイヤー無し・ポーズ無しで始まる
 		layerCloseCallBackList.Clear();
+		StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);
 		sceneHistory.Add(_sceneType);
 		Debug.Log("シーン遷移 : " + _sceneType);
 		UnityEngine.SceneManagement.SceneManager.LoadScene(_sceneType.ToString());
