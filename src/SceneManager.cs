@@ -46,6 +46,17 @@ public class SceneManager : SingletonCustom<SceneManager>
 	// シーン切り替え中
 	private bool isChangeScene;
 
+	private void Awake()
+	{
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += (_scene, _mode) =>
+		{
+			foreach (StateBaseClass scene in FindObjectsOfType<StateBaseClass>())
+			{
+				scene.Resume();
+			}
+		};
+	}
+
 	private void Update()
 	{
 		// 戻るキーで一番上のレイヤーを閉じる
@@ -78,13 +89,8 @@ public class SceneManager : SingletonCustom<SceneManager>
 		sceneHistory.Add(_sceneType);
 		Debug.Log("シーン遷移 : " + _sceneType);
 		UnityEngine.SceneManagement.SceneManager.LoadScene(_sceneType.ToString());
-		// 読み込みはこのフレームの最後
+		// 読み込みはこのフレームの最後(読み込まれたらシーンのステートを開始する)
 		yield return null;
-
-		foreach (StateBaseClass scene in FindObjectsOfType<StateBaseClass>())
-		{
-			scene.Resume();
-		}
 
 		yield return SingletonCustom<LoadingManager>.Instance.FadeIn();
 		isChangeScene = false;

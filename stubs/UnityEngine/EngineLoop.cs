@@ -119,6 +119,7 @@ namespace UnityEngine
 			Input.EndFrame();
 			Resources.Reset();
 			Physics.Reset();
+			SceneManagement.SceneManager.Reset();
 		}
 
 		internal static void Print(string message)
@@ -503,6 +504,7 @@ namespace UnityEngine
 			{
 				EndBuild();
 			}
+			SceneManagement.SceneManager.Loaded(sceneName);
 		}
 
 		#endregion
