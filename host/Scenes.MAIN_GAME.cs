@@ -95,7 +95,7 @@ namespace Host
 		}
 
 		/// <summary>The court with its lines, net, anchors and floor, the camera and the ball.</summary>
-		private static void BuildField()
+		private static void BuildField(System.Type ballType = null)
 		{
 			FieldManager field = new GameObject("FieldManager").AddComponent<FieldManager>();
 			Transform root = field.transform;
@@ -157,7 +157,7 @@ namespace Host
 
 			GameObject ballObject = new GameObject("Ball") { tag = "Ball", layer = LayerMask.NameToLayer("Ball") };
 			ballObject.transform.SetParent(objAnchor, false);
-			BallScript ball = ballObject.AddComponent<BallScript>();
+			BallScript ball = (BallScript)ballObject.AddComponent(ballType ?? typeof(BallScript));
 			ballObject.GetComponent<Rigidbody>().mass = 0.15f;
 			ballObject.GetComponent<SphereCollider>().radius = 0.2f;
 			BallManager balls = Add<BallManager>(field);

@@ -1,0 +1,99 @@
+using TMPro;
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		/// <summary>
+		/// The mini game on the match court: the setter by the net, the spiker behind, the ball on
+		/// the floor at the setter's feet, nine point panels standing in the far half in front of
+		/// the target board, the camera anchors, the dialogs and the result (texts inside them).
+		/// </summary>
+		public static void MINI_GAME()
+		{
+			SetLayers();
+			BuildField(typeof(MiniGameBall));
+			FieldManager field = Object.FindObjectOfType<FieldManager>();
+			Camera camera = field.Get3dCamera();
+			MiniGameBall ball = Object.FindObjectOfType<MiniGameBall>();
+			ball.transform.position = new Vector3(0.8f, 0.2f, -1.2f);
+			ball.GetComponent<Rigidbody>().isKinematic = true;
+
+			Scene_MiniGame scene = new GameObject("MiniGame").AddComponent<Scene_MiniGame>();
+			ControllerManager controls = Root<ControllerManager>();
+			Globals.SetField(controls, "stickObj", new ControllerManager.StickObj[2]);
+			// The whole screen is the touch area; its box is only read, it takes no part in physics.
+			BoxCollider touchArea = Globals.NewChild(controls.gameObject, "touchArea").AddComponent<BoxCollider>();
+			touchArea.size = new Vector3(Screen.width, Screen.height, 1f);
+			touchArea.enabled = false;
+			Globals.SetField(controls, "touchArea", touchArea.gameObject);
+			Globals.SetField(Root<MainCharacterManager>(), "cursor", new CharacterCursor[1]);
+
+			MiniGameCharacterController controller = Root<MiniGameCharacterController>();
+			controller.setter = MiniGameChara(controller, "setter", new Vector3(1.2f, 0f, -0.8f));
+			controller.spiker = MiniGameChara(controller, "spiker", new Vector3(0f, 0f, -3.5f));
+
+			MiniGameTarget target = Root<MiniGameTarget>();
+			target.tag = "MiniGameTarget";
+			target.transform.position = new Vector3(0f, 0f, 7f);
+			BoxCollider board = target.gameObject.AddComponent<BoxCollider>();
+			board.center = new Vector3(0f, 1.5f, 0.5f);
+			board.size = new Vector3(6f, 3f, 0.2f);
+			MiniGamePanel[] panels = new MiniGamePanel[9];
+			int[] points = { 100, 200, 100, 200, 300, 200, 100, 200, 100 };
+			for (int i = 0; i < panels.Length; i++)
+			{
+				panels[i] = Child(target.transform, "panel" + i, new Vector3((i % 3 - 1) * 1.2f, 0.5f + i / 3 * 1.2f, 0f)).gameObject.AddComponent<MiniGamePanel>();
+				panels[i].gameObject.AddComponent<BoxCollider>().size = new Vector3(1.1f, 1.1f, 0.1f);
+				panels[i].gameObject.AddComponent<Rigidbody>().isKinematic = true;
+				Globals.SetField(panels[i], "point", points[i]);
+			}
+			Globals.SetField(target, "panels", panels);
+
+			MiniGameResult result = Root<MiniGameResult>();
+			GameObject resultObj = Globals.NewChild(result.gameObject, "resultObj");
+			Globals.SetField(result, "resultObj", resultObj);
+			Globals.SetField(result, "scoreText", Globals.NewChild(resultObj, "scoreText").AddComponent<TextMeshPro>());
+			Globals.SetField(result, "pointText", Globals.NewChild(resultObj, "pointText").AddComponent<TextMeshPro>());
+			Globals.SetField(result, "scene_MiniGame", scene);
+
+			GameObject root = scene.gameObject;
+			GameObject timeCheck = Globals.NewChild(root, "timeCheckDialog");
+			Globals.SetField(scene, "timeCheckDialog", timeCheck);
+			Globals.SetField(scene, "timeText", Globals.NewChild(timeCheck, "timeText").AddComponent<TextMeshPro>());
+			Globals.SetField(scene, "cameraRoot", camera.transform.parent);
+			Globals.SetField(scene, "mainCamera", camera);
+			Globals.SetField(scene, "cameraMoveAnchor", new[]
+			{
+				CameraAnchor(root, "start", new Vector3(0f, 12f, -14f), 35f),
+				CameraAnchor(root, "kickCheck", new Vector3(0f, 4f, -9f), 15f),
+				CameraAnchor(root, "shoot", new Vector3(0f, 5f, -4f), 20f),
+			});
+			Globals.SetField(scene, "targetObj", target);
+			Globals.SetField(scene, "miniGameResult", result);
+			Globals.SetField(scene, "miniGameCharacterController", controller);
+		}
+
+		private static T Root<T>() where T : Component
+		{
+			return new GameObject(typeof(T).Name).AddComponent<T>();
+		}
+
+		private static MiniGameCharacter MiniGameChara(Component parent, string name, Vector3 position)
+		{
+			GameObject go = CharacterPrefab<MiniGameCharacter>();
+			go.name = name;
+			go.transform.SetParent(parent.transform, false);
+			go.transform.position = position;
+			return go.GetComponent<MiniGameCharacter>();
+		}
+
+		private static Transform CameraAnchor(GameObject root, string name, Vector3 position, float pitch)
+		{
+			Transform anchor = Child(root.transform, name, position);
+			anchor.localRotation = Quaternion.Euler(pitch, 0f, 0f);
+			return anchor;
+		}
+	}
+}
