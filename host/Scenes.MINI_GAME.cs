@@ -8,7 +8,8 @@ namespace Host
 		/// <summary>
 		/// The mini game on the match court: the setter by the net, the spiker behind, the ball on
 		/// the floor at the setter's feet, nine point panels standing in the far half in front of
-		/// the target board, the camera anchors, the dialogs and the result (texts inside them).
+		/// the target board, the camera anchors; the dialogs, the touch area and the result (texts
+		/// inside them) on the UI plane.
 		/// </summary>
 		public static void MINI_GAME()
 		{
@@ -21,9 +22,11 @@ namespace Host
 			ball.GetComponent<Rigidbody>().isKinematic = true;
 
 			Scene_MiniGame scene = new GameObject("MiniGame").AddComponent<Scene_MiniGame>();
+			scene.transform.position = Globals.UiPlane;
 			ControllerManager controls = Root<ControllerManager>();
+			controls.transform.position = Globals.UiPlane;
 			Globals.SetField(controls, "stickObj", new ControllerManager.StickObj[2]);
-			// The whole screen is the touch area; its box is only read, it takes no part in physics.
+			// The whole screen takes touches.
 			BoxCollider touchArea = Globals.NewChild(controls.gameObject, "touchArea").AddComponent<BoxCollider>();
 			touchArea.size = new Vector3(Screen.width, Screen.height, 1f);
 			touchArea.enabled = false;
@@ -52,6 +55,7 @@ namespace Host
 			Globals.SetField(target, "panels", panels);
 
 			MiniGameResult result = Root<MiniGameResult>();
+			result.transform.position = Globals.UiPlane;
 			GameObject resultObj = Globals.NewChild(result.gameObject, "resultObj");
 			Globals.SetField(result, "resultObj", resultObj);
 			Globals.SetField(result, "scoreText", Globals.NewChild(resultObj, "scoreText").AddComponent<TextMeshPro>());

@@ -1,0 +1,133 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The match against the CPU, and the scoring, contact and landing rules it rests on.
+	/// </summary>
+	public class MatchTests
+	{
+		/// <summary>A single match of one set to 7, loaded as the host loads it, at its first serve.</summary>
+		private static Run Match(params string[] more)
+		{
+			return new Run("call GameSaveData.SetSelectMainGameMode SINGLE", "call GameSaveData.SetSelectSetNumIndex 0 SINGLE",
+				"call GameSaveData.SetSelectPointIndex 0 SINGLE", "scene MAIN_GAME", "wait 5").Do(more);
+		}
+
+		[Fact]
+		public void MatchPlaysToTheResultScreen()
+		{
+			Match("wait 400");
+			MainGameManager game = Run.Find<MainGameManager>();
+			Assert.True(game.CheckGameState(MainGameManager.GameState.GAME_END));
+			int winner = game.GetGetSetNum(0) > game.GetGetSetNum(1) ? 0 : 1;
+			Assert.Equal(1, game.GetGetSetNum(winner));
+			Assert.True(game.GetScore(winner, 0) >= 7);
+			Assert.NotNull(Run.Find<ResultManager>());
+		}
+
+		[Fact]
+		public void SetAndMatchEndAtThePointTarget()
+		{
+			Match();
+			MainGameManager game = Run.Find<MainGameManager>();
+			for (int i = 0; i < 6; i++)
+			{
+				game.ScoreUp(1);
+			}
+			Assert.False(game.CheckEndSet());
+			Assert.Equal(1, game.CheckMatchPoint(0));
+			game.ScoreUp(1);
+			Assert.True(game.CheckEndSet());
+			Assert.True(game.CheckEndGame());
+			Assert.Equal(ResultManager.ResultData.LOSE, game.GetResultData());
+		}
+
+		/// <summary>Puts the live ball at a spot, last hit by team 0's server, and runs a few frames.</summary>
+		private static Run Play(System.Func<Vector3> at, bool serve, int touches = 0, int lastTeam = 0, System.Action<CharacterScript> before = null, float wait = 0.3f)
+		{
+			Run run = Match();
+			MainGameManager game = Run.Find<MainGameManager>();
+			MainCharacterManager characters = Run.Find<MainCharacterManager>();
+			game.ChangeStateInPlay();
+			Run.Find<BallManager>().Release();
+			BallScript ball = Run.Find<BallManager>().GetBall();
+			ball.transform.position = at();
+			// The ball starts on that side, as if it had crossed the net above it.
+			Host.Globals.SetField(characters, "checkOutOfBoundsCnt", ball.transform.position.z > 0f ? 1 : 0);
+			ball.ResetVelocity();
+			ball.SetLastHitChara(characters.CharaList[lastTeam].charas[0]);
+			ball.SetLastControlChara(characters.CharaList[lastTeam].charas[0]);
+			ball.IsServeBall = serve;
+			characters.BallTouchCnt = touches;
+			before?.Invoke(characters.CharaList[1].charas[2]);
+			run.Host.Wait(wait);
+			return run;
+		}
+
+		private static Vector3 Chest(int team, int chara)
+		{
+			CharacterScript c = Run.Find<MainCharacterManager>().CharaList[team].charas[chara];
+			return c.GetPos() + Vector3.up * c.GetCharaHeight() * 0.5f;
+		}
+
+		[Fact]
+		public void ServeOnOwnTeamAndFourthTouchGiveThePointAway()
+		{
+			Run run = Play(() => Chest(0, 2), true);
+			Assert.Equal(1, Run.Find<MainGameManager>().GetNowSetScore(1));
+			Assert.Contains("サーブミス", run.Output);
+
+			run = Play(() => Chest(0, 2), false, 3);
+			Assert.Equal(1, Run.Find<MainGameManager>().GetNowSetScore(1));
+			Assert.Contains("ルール違反 : FOUR_HITS", run.Output);
+		}
+
+		[Fact]
+		public void BallLandingInOrOutOfTheCourt()
+		{
+			Play(() => new Vector3(0f, 0.3f, 4f), false);
+			Assert.Equal(new[] { 1, 0 }, Run.Find<MainGameManager>().GetNowSetScore());
+
+			Play(() => new Vector3(7f, 0.3f, 4f), false);
+			Assert.Equal(new[] { 0, 1 }, Run.Find<MainGameManager>().GetNowSetScore());
+		}
+	
+		/// <summary>Team 1's front player (slot 2): a block, a spike touched below the net, chasing a drop.</summary>
+		[Fact]
+		public void CharacterContactRules()
+		{
+			// A missed block keeps the ball on its way; only a nice block pushes it down.
+			Play(() => Chest(1, 2) + Vector3.up * 0.3f, false, 0, 0, c =>
+			{
+				c.SetActionState(CharacterScript.ActionState.JUMP);
+				object status = c.GetStatusData();
+				Host.Globals.SetField(status, "blockMissPer", 1000f);
+				Host.Globals.SetField(status, "blockNicePer", -1000f);
+				Host.Globals.SetField(c, "statusData", status);
+				Run.Find<BallManager>().GetBall().GetRigid().velocity = new Vector3(0f, 0f, 10f);
+			}, 0.05f);
+			Assert.True(Run.Find<BallManager>().GetBall().GetRigid().velocity.y > -2f);
+
+			// A CPU spike touched below the net on a middle touch turns into a toss to a teammate.
+			Run run = Play(() => Chest(1, 2), false, 1, 1, c => c.SetActionState(CharacterScript.ActionState.SPIKE));
+			Assert.DoesNotContain("Exception", run.Output);
+			Assert.True(Run.Find<BallManager>().GetBall().GetRigid().velocity.y > 0f, run.Output);
+
+			// A ball dropping in the other court is not chased.
+			Match();
+			CharacterScript chara = Run.Find<MainCharacterManager>().CharaList[1].charas[2];
+			Run.Find<MainGameManager>().ChangeStateInPlay();
+			BallScript ball = Run.Find<BallManager>().GetBall();
+			ball.SetLastHitChara(Run.Find<MainCharacterManager>().CharaList[0].charas[0]);
+			ball.SetLastControlChara(ball.GetLastHitChara());
+			ball.IsServeBall = false;
+			chara.ResetMoveInterval(0f);
+			Run.Find<BallManager>().SetDropPrediPos(new Vector3(0f, 0f, -4f));
+			Assert.False(chara.CheckMoveBallDropPorediPos());
+			Run.Find<BallManager>().SetDropPrediPos(new Vector3(0f, 0f, 4f));
+			Assert.True(chara.CheckMoveBallDropPorediPos());
+		}
+	}
+}
