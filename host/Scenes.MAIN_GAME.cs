@@ -12,11 +12,11 @@ namespace Host
 		/// <summary>The match: the court, the ball and the managers that Scene_MainGame starts.</summary>
 		public static void MAIN_GAME()
 		{
-			BuildMatch<CharacterScript>("Character");
+			BuildMatch<CharacterScript, Scene_MainGame>("Character");
 		}
 
 		/// <summary>The match scene; the tutorial builds the same with its own characters.</summary>
-		private static void BuildMatch<T>(string characterPrefab) where T : CharacterScript
+		private static void BuildMatch<T, TScene>(string characterPrefab) where T : CharacterScript where TScene : StateBaseClass
 		{
 			SetLayers();
 			Resources.Register(characterPrefab, () => CharacterPrefab<T>());
@@ -35,7 +35,7 @@ namespace Host
 				return pause.gameObject;
 			});
 
-			Scene_MainGame scene = new GameObject("MainGame").AddComponent<Scene_MainGame>();
+			TScene scene = new GameObject("MainGame").AddComponent<TScene>();
 			BuildField();
 			Globals.SetField(Add<ControllerManager>(scene), "stickObj", new ControllerManager.StickObj[2]);
 

@@ -49,9 +49,10 @@ namespace UnityEngine
 
 		public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
 
+		/// <summary>As in Unity, force applies only to an active, non-kinematic body.</summary>
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			if (isKinematic)
+			if (isKinematic || !gameObject.activeInHierarchy)
 			{
 				return;
 			}
