@@ -9,13 +9,8 @@ namespace Host
 		public static void TUTORIAL()
 		{
 			BuildMatch<TutorialCharacter, Scene_Tutorial>("TutorialCharacter");
-			// The drills need the action button: taps count only inside the touch area, the screen.
-			ControllerManager controller = Object.FindObjectOfType<ControllerManager>();
-			BoxCollider touchArea = Child(controller.transform, "touchArea", Vector3.zero).gameObject.AddComponent<BoxCollider>();
-			touchArea.size = new Vector3(Screen.width, Screen.height, 1f);
-			touchArea.isTrigger = true;
-			Globals.SetField(controller, "touchArea", touchArea.gameObject);
 			TutorialManager tutorial = new GameObject("TutorialManager").AddComponent<TutorialManager>();
+			tutorial.transform.position = Globals.UiPlane;
 			TutorialAnimation animation = Add<TutorialAnimation>(tutorial);
 			Globals.SetField(animation, "arrowAnchor", new Transform[3]);
 			Globals.SetField(animation, "fingerAnchor", new Transform[2]);
