@@ -8,7 +8,16 @@ namespace Host
 		/// lesson manager with its hint animation, and Scene_Tutorial that starts them.</summary>
 		public static void TUTORIAL()
 		{
-			BuildMatch<TutorialCharacter, Scene_Tutorial>("TutorialCharacter");
+			BuildMatch<TutorialCharacter>("TutorialCharacter");
+			// Scene_Tutorial takes the place of the match's scene class, with the managers under it.
+			Scene_MainGame match = Object.FindObjectOfType<Scene_MainGame>();
+			Scene_Tutorial scene = new GameObject("Tutorial").AddComponent<Scene_Tutorial>();
+			scene.transform.position = Globals.UiPlane;
+			foreach (Transform child in match.transform)
+			{
+				child.SetParent(scene.transform, false);
+			}
+			match.gameObject.SetActive(false);
 			TutorialManager tutorial = new GameObject("TutorialManager").AddComponent<TutorialManager>();
 			tutorial.transform.position = Globals.UiPlane;
 			TutorialAnimation animation = Add<TutorialAnimation>(tutorial);
