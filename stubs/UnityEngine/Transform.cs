@@ -47,10 +47,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public int childCount { get { return m_Children.Count; } }
-
-		public Transform GetChild(int index) { return m_Children[index]; }
-
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			Vector3 p = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, point);
