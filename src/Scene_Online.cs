@@ -359,8 +359,8 @@ public class Scene_Online : StateBaseClass
             dO[4] = "70";
         }
         // Weights of 0,0,20,50,30 and rnd 65 give running sums of 20 and then 70, so index 3 is
-        // picked. If the weights add up to less than 100 and rnd is above the total, no strength
-        // is set here and the stored one stays.
+        // picked. If the weights add up to less than 100 and rnd is at or above the total, no
+        // strength is set here and the stored one stays.
         int level = 0;
         //序盤は甘めの設定
         if(PlayerPrefs.GetInt(PREF_BATTLE_CNT, 0) < 3){
@@ -374,7 +374,7 @@ public class Scene_Online : StateBaseClass
                     // plain integers.
                     if(int.Parse(dS[i]) == 0)continue;
                     level += int.Parse(dS[i]);
-                    if(rnd <= level){
+                    if(rnd < level){
                         GameSaveData.SetCpuStrength((GameDataParams.AiStrength)i);
                         break;
                     }
@@ -385,7 +385,7 @@ public class Scene_Online : StateBaseClass
                 for(int i = 0;i < dO.Length;i++){
                     if(int.Parse(dO[i]) == 0)continue;
                     level += int.Parse(dO[i]);
-                    if(rnd <= level){
+                    if(rnd < level){
                         GameSaveData.SetCpuStrength((GameDataParams.AiStrength)i);
                         break;
                     }
