@@ -346,9 +346,7 @@ public class MiniGameManager : StateBaseClass
 		}
 
 
-        // The start dialog is re-entered before the time is saved, so the time check in its init
-        // still sees the earlier save time.
-        SetState(StateStartDialogInit, StateStartDialog);
+        SetState(StateStartInit, StateStart);
 
 		DateTime now = DateTime.Now;
 		// Saves the start time when play begins, which starts the 5-hour cooldown.
@@ -399,7 +397,7 @@ public class MiniGameManager : StateBaseClass
 
 
 		// Same as start but without saving a time, so the cooldown is not reset.
-		SetState(StateStartDialogInit, StateStartDialog);
+		SetState(StateStartInit, StateStart);
 
 		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
 	}
