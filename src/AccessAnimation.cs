@@ -51,8 +51,7 @@ public class AccessAnimation : MonoBehaviour
             if (intervalTime > 0.0f) {
                 intervalTime -= Time.deltaTime;
             } else {
-                // playFlg stops a second play from starting while one is running. After the first
-                // play the interval stays at or below zero, so plays repeat back to back.
+                // playFlg stops a second play from starting while one is running.
                 if (!playFlg) {
                     StartCoroutine(_PlayAnimation());
                 }
@@ -126,6 +125,7 @@ public class AccessAnimation : MonoBehaviour
 
         yield return cor;
 
+        intervalTime = INTERVAL_TIME;
         playFlg = false;
     }
 

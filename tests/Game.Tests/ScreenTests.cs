@@ -157,7 +157,7 @@ namespace Game.Tests
 			Run run = new Run("add AccessAnimation", "call AccessAnimation.StartAnimation", "wait 1.45");
 			Assert.Equal("chara_kick", Obj("chara").GetComponent<SpriteRenderer>().sprite.name);
 			Assert.Equal(-150f, Obj("chara").transform.localPosition.x);
-			run.Do("wait 1.5");
+			run.Do("wait 0.5");
 			Assert.InRange(Obj("ball").transform.localPosition.x, -119f, 299f);
 			run.Do("call AccessAnimation.EndAnimation", "wait 3");
 			Assert.Equal("(400.00, 100.00, 0.00)", Obj("ball").transform.localPosition.ToString());
