@@ -196,5 +196,41 @@ namespace Game.Tests
 			Assert.True(Obj("netAnimation").GetComponent<Animation>().isPlaying);
 			Assert.NotNull(goal.GetBackboardCollider());
 		}
+
+		[Fact]
+		public void ServeArrowKickIntervalStrengthOddsAndSecondMiniGameStartFollowTheirScenes()
+		{
+			// Serve lesson: line 4's arrow bobs as line 3's did, the same time after its line.
+			Run run = new Run("scene TUTORIAL", "wait 2", "call TutorialManager.ClickTutorial", "call TutorialManager.ClickTutorial", "call TutorialManager.ClickTutorial", "wait 1.5");
+			float Arrow() => EngineLoop.Objects.Single(o => o.name == "arrow" && o.transform.parent.name.StartsWith("arrowAnchor")).transform.localPosition.y;
+			float line3 = Arrow();
+			run.Do("call TutorialManager.ClickTutorial", "wait 1.5");
+			Assert.Equal(line3, Arrow(), 2);
+
+			// Title: after a kick (about 2.4 s) the ball rests for the interval, then the next kick.
+			run = new Run("scene TITLE", "wait 1", "add AccessAnimation", "call AccessAnimation.StartAnimation", "wait 2.6");
+			for (int i = 0; i < 9; i++)
+			{
+				Assert.Equal("(400.00, 100.00, 0.00)", Obj("ball").transform.localPosition.ToString());
+				run.Host.Wait(0.5f);
+			}
+			run.Do("wait 2");
+			Assert.NotEqual("(400.00, 100.00, 0.00)", Obj("ball").transform.localPosition.ToString());
+
+			// Online, 10 battles saved, default weights: rnd 20 and 70 (seeds 65, 60) start STRONG and
+			// EXPERT below a win rate of 0.5; from 0.5 (0,0,0,30,70) rnd 30 (seed 58) EXPERT.
+			run = new Run("pref DEFINE_SIGN_UP 1", "pref PREF_BATTLE_CNT 10", "scene ONLINE_BATTLE", "wait 1", "call UnityEngine.Random.InitState 65", "call Scene_Online.ToBattle");
+			Assert.Equal(GameDataParams.AiStrength.STRONG, GameSaveData.GetCpuStrength());
+			run.Do("wait 1", "scene ONLINE_BATTLE", "wait 1", "call UnityEngine.Random.InitState 60", "call Scene_Online.ToBattle");
+			Assert.Equal(GameDataParams.AiStrength.EXPERT, GameSaveData.GetCpuStrength());
+			run.Do("pref DEFINE_BATTLE_NUM 4", "pref DEFINE_WIN_NUM 2", "wait 1", "scene ONLINE_BATTLE", "wait 1", "call UnityEngine.Random.InitState 58", "call Scene_Online.ToBattle");
+			Assert.Equal(GameDataParams.AiStrength.EXPERT, GameSaveData.GetCpuStrength());
+
+			// The second mini game manager: Start moves the camera to the batter view and resumes play.
+			new Run("call GameSaveData.SetSelectMainGameMode MINI_GAME", "scene MINI_GAME", "wait 1.5", "add MiniGameManager", "call MiniGameManager.Resume", "wait 1", "call MiniGameManager.ClickStartButton", "wait 3");
+			MiniGameManager manager = Run.Find<MiniGameManager>();
+			Assert.False(manager.IsStopGame());
+			Assert.Equal(new Vector3(0f, 18.67f, -4.5f), manager.GetStageCamera().transform.parent.localPosition);
+		}
 	}
 }
