@@ -306,7 +306,11 @@ public class GameUiManager : SingletonCustom<GameUiManager>
 	/// </summary>
 	public int GetTotalScore( int _teamNo, bool _real = false )
 	{
-		return 0;
+		int total = 0;
+		for ( int setNo = 0; setNo < SingletonCustom<MainGameManager>.Instance.SelectSetNum; setNo++ ) {
+			total += SingletonCustom<MainGameManager>.Instance.GetScore( _teamNo, setNo );
+		}
+		return total;
 	}
 
 	/// <summary>
