@@ -246,12 +246,10 @@ public class Scene_MainGame : StateBaseClass
         {
             if (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.NETWORK) && !this.isShowCutNetworkDialog)
             {
-                // The flag is set before the time check, so only the first resume of this scene is
-                // ever checked, even if it was under 60 seconds.
-                this.isShowCutNetworkDialog = true;
                 // For example, 75 seconds away shows the dialog, while 30 seconds shows nothing.
                 if ((System.DateTime.Now - this.saveTime).TotalSeconds >= 60)
                 {
+                    this.isShowCutNetworkDialog = true;
                     SingletonCustom<DM>.Instance.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "通信が切断されました" + System.Environment.NewLine + "タイトルへ戻ります",
                         DM.PARAM_LIST.SHOW_BACK_FADE, true,
                         DM.PARAM_LIST.CALL_BACK, (System.Action)(() =>
