@@ -82,9 +82,7 @@ public class JumpBallHelpManager : MonoBehaviour
 		for ( int i = 0; i < animationState.Length; ++i ) {
 			if ( moveAniInterval[ i ] > 0.0f ) {
 				moveAniInterval[ i ] -= Time.deltaTime;
-				// This returns rather than continuing, so while team 0 is in its pause team 1's
-				// arrow is not animated either.
-				return;
+				continue;
 			}
 
 			switch ( animationState[ i ] ) {
@@ -132,6 +130,7 @@ public class JumpBallHelpManager : MonoBehaviour
 		yield return new WaitForSeconds( _delay );
 
 		helpAnchor[ _teamNo ].SetActive( true );
+		isFadeOut[ _teamNo ] = false;
 
 		iTween.ColorTo( helpText[ _teamNo ].gameObject, iTween.Hash(
 			  iTween.PARAM_LIST.COLOR,		ColorPalet.white
@@ -165,7 +164,7 @@ public class JumpBallHelpManager : MonoBehaviour
 	public void FadeOut( int _teamNo )
 	{
 		// The guard stops the scheduled fade-out and a manual one from running twice for a team;
-		// the flag is only cleared in Init.
+		// the next fade-in clears the flag.
 		if ( isFadeOut[ _teamNo ] ) {
 			return ;
 		}
