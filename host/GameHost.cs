@@ -122,7 +122,8 @@ namespace Host
 
 		/// <summary>
 		/// The app was away for the seconds: the device clock moved on by that much while no frame
-		/// ran, so the clock times that the scripts keep (their DateTime fields) move back by it.
+		/// ran, so the clock times that the scripts keep (their DateTime fields) move back by it. A
+		/// clock time that was never set is left as it is.
 		/// </summary>
 		private static void Away(double seconds)
 		{
@@ -132,7 +133,7 @@ namespace Host
 				{
 					foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 					{
-						if (f.FieldType == typeof(DateTime))
+						if (f.FieldType == typeof(DateTime) && (DateTime)f.GetValue(c) != DateTime.MinValue)
 						{
 							f.SetValue(c, ((DateTime)f.GetValue(c)).AddSeconds(-seconds));
 						}
