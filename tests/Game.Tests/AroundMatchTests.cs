@@ -33,6 +33,12 @@ namespace Game.Tests
 			return EngineLoop.Objects.Any(o => o.name == name && o.activeInHierarchy);
 		}
 
+		/// <summary>The height of the team's jump-ball help arrow.</summary>
+		private static float Arrow(int team)
+		{
+			return EngineLoop.Objects.First(o => o.name == "helpArrow" && o.transform.parent.name == "helpAnchor" + team).transform.localPosition.y;
+		}
+
 		[Fact]
 		public void PauseFreezesTheMatchAndCloseResumesIt()
 		{
@@ -191,6 +197,42 @@ namespace Game.Tests
 			Assert.Contains("シーン遷移 : TITLE", run.Output);
 			// The pause that the dialog set ends with the scene.
 			Assert.True(StateBaseClass.CheckPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE));
+		}
+
+		[Fact]
+		public void OnlineScoreSecondAbsenceResultListsAndJumpBallHelp()
+		{
+			// The result rows in ranking order: team 0 twice, team 1 once; each team's column keeps the rows.
+			Run run = Match("NETWORK");
+			CharaScore history = Run.Find<MainGameManager>().GetPointHistory();
+			MainCharacterManager charas = Run.Find<MainCharacterManager>();
+			foreach (CharacterScript c in new[] { charas.CharaList[0].charas[0], charas.CharaList[1].charas[0], charas.CharaList[0].charas[1], charas.CharaList[0].charas[0], charas.CharaList[1].charas[0] })
+			{
+				history.AddPoint(c);
+			}
+			Result(run, 0).Do("wait 0.5");
+			Assert.Contains("NiftyNetwork: battle result WIN 7-0", run.Output);
+			string lists = run.Do("dump ResultManager").Output;
+			Assert.Contains("getPointList0:text=\"2点\\n\\n1点\"", lists);
+			Assert.Contains("getPointList1:text=\"\\n2点\"", lists);
+
+			run = Match("NETWORK", "apppause true", "apppause false 45", "apppause true", "apppause false 90", "wait 0.5");
+			Assert.Contains("通信が切断されました", run.Do("dump DM").Output);
+
+			// Team 1's arrow bobs on while team 0's pauses at the bottom.
+			run = Match("SINGLE", "add JumpBallHelpManager", "call JumpBallHelpManager.Init", "wait 1.1", "call JumpBallHelpManager.FadeIn 1", "wait 0.85");
+			float arrow1 = Arrow(1);
+			run.Do("wait 0.1");
+			Assert.Equal(60f, Arrow(0));
+			Assert.NotEqual(arrow1, Arrow(1));
+			// A second fade-in fades out again.
+			run.Do("wait 2", "call JumpBallHelpManager.FadeIn 0", "wait 1");
+			Assert.True(Shown("helpAnchor0"));
+			run.Do("wait 2.5");
+			Assert.False(Shown("helpAnchor0"));
+
+			// No clock time is kept in a single match: the return still arrives.
+			run.Do("apppause true", "apppause false 30");
 		}
 
 		[Fact]
