@@ -16,8 +16,8 @@ public class GachaCapsule : MonoBehaviour
 	private const float RARE_TIME = 1.0f;
 	// 開く位置へ上がる時間
 	private const float OPEN_TIME = 0.3f;
-	// 5回引く時の時間の倍率(次のカプセルまでに開き終わる)
-	private const float FIVE_TIME_MAG = 0.3f;
+	// 5回引く時の時間の倍率(レアでも名前が出る0.4秒までに開き終わる)
+	private const float FIVE_TIME_MAG = 0.1f;
 
 	[SerializeField, Header("移動アンカー(0:膨らむ位置、1:開く位置)")]
 	private Transform[] moveAnchor;

@@ -66,6 +66,25 @@ public class GachaResult : MonoBehaviour
 		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.GACHA_RESULT);
 	}
 
+	/// <summary>
+	/// もう一度引くボタン(5回分の名前が出ていれば5回、でなければ1回)
+	/// </summary>
+	public void ClickRetryBtn()
+	{
+		Scene_Gacha.RetryNo = fiveItemName[0].text != "" ? Scene_Gacha.FIVE : 1;
+		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.GACHA);
+		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
+	}
+
+	/// <summary>
+	/// 戻るボタン(ガチャ画面のボタン押し待ちへ)
+	/// </summary>
+	public void ClickReturnBtn()
+	{
+		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.GACHA);
+		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
+	}
+
 	private string GetItemName(Scene_Gacha.GetItemType _type, int _no)
 	{
 		switch (_type)

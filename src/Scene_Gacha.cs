@@ -124,21 +124,22 @@ public class Scene_Gacha : StateBaseClass {
         // ポイント表示更新
         havePointDisplay.UpdateDisplay();
 
-        // Runs before the state is chosen, so a pending retry can move straight into a new draw.
-        ResetScene();
-
         // 他のシーンから移動してきたら初めから
         if(SingletonCustom<SceneManager>.Instance.CheckPrevScene(SceneManager.SceneType.GACHA) == false)
         {
             // Arriving from another scene shows the intro before buttons respond; returning to
-            // this screen skips to the capsule drop.
+            // this screen goes straight to the button wait.
             SetState(StateAppearGachaInit, StateAppearGacha, 0);
         }
         else
         {
             Debug.Log("ボタン押し待ちへ移行");
-            SetState(StateCharaMoveInit, StateCharaMove, 0);
+            SetState(StatePushWaitInit, StatePushWait, 0);
         }
+
+        // Runs after the state is chosen, so a pending retry starts its draw from the button wait,
+        // or opens the short-of-points dialog over it, as the draw buttons do.
+        ResetScene();
     }
 
 	private void LayerEnd(SceneManager.LayerCloseType _closeType)

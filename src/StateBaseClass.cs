@@ -21,11 +21,9 @@ public class StateBaseClass : MonoBehaviour
 	// ステートになってからの時間
 	protected float mStateTime;
 
-	// ステートの初期化
-	private Action stateInit;
 	// ステートの更新
 	private Action stateUpdate;
-	// 初期化までの待ち時間
+	// 更新を始めるまでの待ち時間
 	private float stateDelay;
 
 	/// <summary>
@@ -52,18 +50,14 @@ public class StateBaseClass : MonoBehaviour
 	}
 
 	/// <summary>
-	/// ステートを設定(待ち時間の後に初期化を一度呼び、その後は毎フレーム更新を呼ぶ)
+	/// ステートを設定(初期化をすぐに一度呼び、待ち時間の後は毎フレーム更新を呼ぶ)
 	/// </summary>
 	public void SetState(Action _init, Action _update, float _delay = 0.0f)
 	{
-		stateInit = _init;
 		stateUpdate = _update;
 		stateDelay = _delay;
 		mStateTime = 0.0f;
-		if (stateDelay <= 0.0f)
-		{
-			CallInit();
-		}
+		_init?.Invoke();
 	}
 
 	/// <summary>
@@ -74,27 +68,14 @@ public class StateBaseClass : MonoBehaviour
 		return stateUpdate == _update;
 	}
 
-	private void CallInit()
-	{
-		Action init = stateInit;
-		stateInit = null;
-		init?.Invoke();
-	}
-
 	/// <summary>
 	/// ステートの更新
 	/// </summary>
 	public virtual void UpdateMethod()
 	{
-		if (stateInit != null)
+		if (stateDelay > 0.0f)
 		{
 			stateDelay -= Time.deltaTime;
-			if (stateDelay > 0.0f)
-			{
-				return;
-			}
-			mStateTime = 0.0f;
-			CallInit();
 			return;
 		}
 		mStateTime += Time.deltaTime;

@@ -19,15 +19,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void StateInitRunsAfterItsDelayThenUpdatesCountTimeUntilPaused()
+		public void StateInitRunsAtOnceUpdatesAfterItsDelayCountTimeUntilPaused()
 		{
 			Run run = new Run();
 			Probe probe = new GameObject("probe").AddComponent<Probe>();
 			probe.SetState(probe.Init, probe.Tick, 0.5f);
+			Assert.Equal(1, probe.inits);
 			run.Host.Wait(0.4f);
-			Assert.Equal(0, probe.inits);
+			Assert.Equal(0, probe.updates);
 			run.Host.Wait(0.2f);
 			Assert.Equal(1, probe.inits);
+			Assert.True(probe.updates > 0);
 			Assert.True(probe.IsState(probe.Tick));
 			float time = probe.StateTime;
 			run.Host.Wait(1f);

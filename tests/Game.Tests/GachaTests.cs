@@ -8,8 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The capsule-toy draw: one draw, five draws, short of points, leaving; then the rules: what
-	/// the pools hold and how often each rarity comes.
+	/// The capsule-toy draw: one draw, five draws, short of points, leaving, again and back from the
+	/// result; then the rules: what the pools hold and how often each rarity comes.
 	/// </summary>
 	public class GachaTests
 	{
@@ -110,6 +110,50 @@ namespace Game.Tests
 			Assert.True(SceneManager.Instance.CheckNowScene(SceneManager.SceneType.GACHA));
 			run.Do("wait 1", "call Scene_Gacha.ClickReturnBtn", "wait 1");
 			Assert.True(SceneManager.Instance.CheckNowScene(SceneManager.SceneType.TITLE));
+		}
+
+		[Fact]
+		public void FromTheResultAgainDrawsOnceOrShowsTheDialogBackWaitsForAButtonAndFiveNamesComeAfterTheirCapsulesOpen()
+		{
+			Run run = new Run("call GameSaveData.AddHavePoint 3200", "scene GACHA", "wait 2", "call Scene_Gacha.ClickGacha1Btn", "wait 2", "call Scene_Gacha.ClickCharaBtn 2", "wait 12");
+			string first = Assert.Single(Prizes());
+			int charaMoves = run.Output.Split("StateCharaMoveInit").Length;
+			run.Do("call GachaResult.ClickRetryBtn", "wait 1");
+			Assert.Equal(2200, GameSaveData.GetHavePoint());
+			Assert.Equal(charaMoves + 1, run.Output.Split("StateCharaMoveInit").Length);
+			List<string> prizes = Prizes();
+			prizes.Remove(first);
+			string second = Assert.Single(prizes);
+			run.Do("wait 2", "call Scene_Gacha.ClickCharaBtn 2", "wait 12");
+			Assert.Equal(new[] { Name(second) }, Shown("itemName"));
+
+			// Back: the button wait, and nothing more comes up.
+			run.Do("call GachaResult.ClickReturnBtn", "wait 12");
+			Scene_Gacha scene = Run.Find<Scene_Gacha>();
+			Assert.True(scene.IsState(scene.StatePushWait));
+			Assert.Empty(Shown("itemName"));
+			Assert.Equal(2200, GameSaveData.GetHavePoint());
+
+			// Five draws: a name shows only once its capsule has opened (and gone).
+			run.Do("call Scene_Gacha.ClickGacha5Btn", "wait 2", "call Scene_Gacha.ClickCharaBtn 0");
+			for (int i = 0; i < 1500; i++)
+			{
+				run.Host.Wait(Host.GameHost.FrameTime);
+				string[] closed = UnityEngine.Object.FindObjectsOfType<GachaCapsule>().Select(c => c.name).ToArray();
+				foreach (TextMeshPro name in UnityEngine.Object.FindObjectsOfType<TextMeshPro>().Where(t => t.name.StartsWith("fiveItemName") && t.text != ""))
+				{
+					Assert.DoesNotContain("capsule" + name.name.Substring("fiveItemName".Length), closed);
+				}
+			}
+			Assert.Equal(5, Shown("fiveItemName").Length);
+
+			// Again with 0 points: the dialog over the button wait, nothing drawn.
+			run.Do("call GachaResult.ClickRetryBtn", "wait 1", "dump DM");
+			Assert.Contains("text=\"ポイントが足りません\"", run.Output);
+			scene = Run.Find<Scene_Gacha>();
+			Assert.True(scene.IsState(scene.StatePushWait));
+			Assert.Equal(0, GameSaveData.GetHavePoint());
+			Assert.Equal(7, Prizes().Count);
 		}
 
 		[Fact]
