@@ -58,13 +58,17 @@ namespace UnityEngine
 					}
 				}
 			}
-			fixedTime += Time.deltaTime;
+			float frameTime = Time.deltaTime;
+			fixedTime += frameTime;
+			// in the fixed step deltaTime is the fixed step's length, as in Unity
+			Time.deltaTime = Time.fixedDeltaTime;
 			for (int step = 0; fixedTime >= Time.fixedDeltaTime && step < 10; step++)
 			{
 				fixedTime -= Time.fixedDeltaTime;
 				Broadcast("FixedUpdate");
 				Physics.Step(Time.fixedDeltaTime);
 			}
+			Time.deltaTime = frameTime;
 			Broadcast("Update");
 			RunCoroutines();
 			RunInvokes();
