@@ -988,7 +988,7 @@ public class CharacterScript : MonoBehaviour
 		Debug.Log("スパイク") ;
 		// The ball is moved to at least 1.5 ball sizes above the net top, so a low spike still
 		// clears the net.
-		if(CAC.BM.GetBallPos().y < CAC.FM.GetFieldData().GetNetTopPos().y + CAC.BM.GetBallSize() * 1.5f) {
+		if(CAC.BM.GetBallPos(false).y < CAC.FM.GetFieldData().GetNetTopPos().y + CAC.BM.GetBallSize() * 1.5f) {
 			Vector3 _ballPos = CAC.BM.GetBallPos() ;
 			_ballPos.y = CAC.FM.GetFieldData().GetNetTopPos().y + CAC.BM.GetBallSize() * 1.5f ;
 			CAC.Ball.transform.position = _ballPos ;
@@ -1588,7 +1588,7 @@ public class CharacterScript : MonoBehaviour
 	public bool CheckDivingAttack() {
 		// A dive is chosen when the drop point is at least two body sizes away and the ball is
 		// below the net top.
-		return CalcManager.Length(CAC.BM.GetBallDropPrediPos(), GetPos()) >= GetCharaBodySize() * DIVING_DISTANCE_CORR  && CAC.BM.GetBallPos().y < CAC.FM.GetFieldData().GetNetTopPos().y ;
+		return CalcManager.Length(CAC.BM.GetBallDropPrediPos(), GetPos()) >= GetCharaBodySize() * DIVING_DISTANCE_CORR  && CAC.BM.GetBallPos(false).y < CAC.FM.GetFieldData().GetNetTopPos().y ;
 	}
 
 	/// <summary>AI：ダイビングアタック</summary>
@@ -1602,7 +1602,7 @@ public class CharacterScript : MonoBehaviour
 		// The dive pose faces right when the dive heads right in team-facing terms.
 		DivingTossStandbyMotion((ConvertLocalVec(CalcManager.mCalcVector3).x > 0f));
 		LookTarget(CAC.BM.GetBallDropPrediPosGround()) ;
-		actionInterval *= 0.5f ;
+		actionInterval = actionTimeData.attackTime * 0.5f ;
 		actionState = ActionState.DIVING_ATTACK ;
 	}
 
@@ -2096,7 +2096,7 @@ public class CharacterScript : MonoBehaviour
 		} else if(CheckActionState(ActionState.SPIKE)) {
 			// A spike contact below the net top plus half a ball is turned into a toss unless it
 			// is the team's last touch. On the last touch the spike still goes out.
-			if(CAC.BM.GetBallPos().y < CAC.FM.GetFieldData().GetNetTopPos().y + CAC.BM.GetBallSize() * 0.5f) {
+			if(CAC.BM.GetBallPos(false).y < CAC.FM.GetFieldData().GetNetTopPos().y + CAC.BM.GetBallSize() * 0.5f) {
 				if(CAC.MCM.CheckLastTouched()) {
 					Spike() ;
 				} else {

@@ -710,7 +710,8 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 			if ( CAC.MGM.CheckInPlay() && IsOptionalControl )
 			{
 				//タッチされたキャラが操作キャラと違うチーム、制限時間が終わっていた場合、移動判定
-				if (	CAC.Ball.GetLastHitChara().TeamNo != _teamNo ||
+				if (	CAC.Ball.GetLastHitChara() == null ||
+						CAC.Ball.GetLastHitChara().TeamNo != _teamNo ||
 						controlChara[ _teamNo ].GetMoveInterval() <= 0f )
 				{
 					//停止以外判定
@@ -769,7 +770,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 						{
 							if ( CAC.CM.IsTap( _teamNo ) )
 							{
-								if ( CAC.Ball.GetLastHitChara().TeamNo != _teamNo || _chara.GetControlInterval() <= 0f )
+								if ( CAC.Ball.GetLastHitChara() != null && ( CAC.Ball.GetLastHitChara().TeamNo != _teamNo || _chara.GetControlInterval() <= 0f ) )
 								{
 									_chara.TossAction( cursor[ _teamNo ].GetGaugeValue() );
 									CAC.CM.ResetTapData( _teamNo );

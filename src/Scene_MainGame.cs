@@ -63,7 +63,7 @@ public class Scene_MainGame : StateBaseClass
 			// BGM restarts only when the main-game track isn't already playing, so resuming
 			// doesn't restart it from the top.
 			SingletonCustom<AudioManager>.Instance.BgmStop(AudioManager.BGM_INDEX.MAX_NUM);
-			SingletonCustom<AudioManager>.Instance.BgmPlay(AudioManager.BGM_INDEX.MAIN_GAME);
+			SingletonCustom<AudioManager>.Instance.BgmPlay(AudioManager.BGM_INDEX.MAIN_GAME, true);
 		}
 
 		// Enemy data is created before the managers below are initialised.

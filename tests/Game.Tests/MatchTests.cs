@@ -129,5 +129,51 @@ namespace Game.Tests
 			Run.Find<BallManager>().SetDropPrediPos(new Vector3(0f, 0f, 4f));
 			Assert.True(chara.CheckMoveBallDropPorediPos());
 		}
+
+		/// <summary>Team 1's front player: spike and dive by the ball's height; then the CPU's serve, the music.</summary>
+		[Fact]
+		public void HeightsDiveCpuServeAndMusic()
+		{
+			// A first-touch spike struck high (net top 1.8, ball size 0.2) goes out from its own height.
+			CharacterScript chara = null;
+			Run run = Play(() => Chest(1, 2) + Vector3.up * 1.5f, false, 0, 0, c =>
+			{
+				chara = c;
+				c.transform.position += Vector3.up * 1.5f;
+				c.SetActionState(CharacterScript.ActionState.SPIKE);
+			}, 0f);
+			for (int i = 0; i < 20 && chara.CheckActionState(CharacterScript.ActionState.SPIKE); i++)
+			{
+				run.Host.Wait(1f / 60f);
+			}
+			Assert.Contains("スパイク", run.Output);
+			Assert.True(Run.Find<BallManager>().GetBall().transform.position.y > 2.5f, run.Output);
+
+			// A last touch with the ball above the net is no dive; a dive reaches the ball with an attack.
+			Run.Find<BallManager>().SetDropPrediPos(chara.GetPos() + Vector3.right * 3f);
+			Assert.False(chara.CheckDivingAttack());
+			run = Play(() => Chest(1, 2) + Vector3.up * 1.5f, false, 2, 1, c =>
+			{
+				Run.Find<BallManager>().SetDropPrediPosGround(c.GetPos());
+				c.DivingAttack(0.5f);
+			}, 1f);
+			Assert.Contains("アタック", run.Output);
+
+			// The CPU serves after its point: a tap in its serve wait, then with the assist off.
+			run = Play(() => new Vector3(0f, 0.3f, -4f), false, 0, 0, null, 4f);
+			Assert.Equal(MainGameManager.GameState.SERVE, Run.Find<MainGameManager>().GetGameState());
+			run.Do("touch 1500 500", "wait 0.5");
+			Run.Find<MainCharacterManager>().IsOptionalControl = true;
+			run.Do("wait 6");
+			Assert.DoesNotContain("Exception", run.Output);
+			int[] score = Run.Find<MainGameManager>().GetNowSetScore();
+			Assert.Equal(2, score[0] + score[1]);
+
+			// The match music plays on past its clip's end.
+			AudioSource music = System.Array.Find(Run.Find<AudioManager>().GetComponentsInChildren<AudioSource>(), s => s.name == "MAIN_GAME");
+			music.time = music.clip.length - 0.5f;
+			run.Do("wait 1");
+			Assert.True(Run.Find<AudioManager>().IsBgmPlaying(AudioManager.BGM_INDEX.MAIN_GAME));
+		}
 	}
 }

@@ -19,7 +19,7 @@ namespace Game.Tests
 		[Fact]
 		public void RoundAddsItsScoreAndWithoutASpikeFifty()
 		{
-			Run run = Start("call Scene_MiniGame.ClickStartButton", "wait 4.2", "touch 1500 500", "wait 6", "dump MiniGameResult", "dump CharacterManager");
+			Run run = Start("call Scene_MiniGame.ClickStartButton", "wait 4.5", "touch 1500 500", "wait 6", "dump MiniGameResult", "dump CharacterManager");
 			int score = Run.Find<MiniGameTarget>().GetPoint();
 			Assert.True(score >= 100, run.Output);
 			Assert.Equal(score, GameSaveData.GetHavePoint());

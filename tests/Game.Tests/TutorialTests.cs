@@ -25,7 +25,7 @@ namespace Game.Tests
 			Run run = new Run("scene TUTORIAL", "wait 2", "dump CharacterManager");
 			Assert.Contains("wordText:text=\"チュートリアルへ\\nようこそ！\"", run.Output);
 			run.Do(Taps(10)).Do("wait 2", Action, "wait 4");
-			run.Do(Taps(8)).Do("wait 6.6", Action, "wait 1.2", Action, "wait 3");
+			run.Do(Taps(8)).Do("wait 6.6", Action, "wait 1.5", Action, "wait 3");
 			run.Do(Taps(8)).Do("wait 3.7", Action, "wait 2");
 			run.Do(Taps(6)).Do("wait 3.4", Action, "wait 5.5", Action, "wait 3");
 			Assert.Equal(0, PlayerPrefs.GetInt("DEFINE_TUTORIAL", 0));
@@ -62,6 +62,21 @@ namespace Game.Tests
 			Assert.Equal(1, MainGameManager.Instance.GetServer().TeamNo);
 			Assert.Equal(0, MainCharacterManager.Instance.BallTouchCnt);
 			Assert.Equal(3, Regex.Matches(run.Output, "ゲーム開始").Count);
+		}
+
+		[Fact]
+		public void AFailedSpikeDrillPassesOnItsRetry()
+		{
+			Run run = new Run("scene TUTORIAL", "wait 2").Do(Taps(10)).Do("wait 2", Action, "wait 4");
+			run.Do(Taps(8)).Do("wait 6.6", Action, "wait 1.5", Action, "wait 3").Do(Taps(8)).Do("wait 4.9");
+			TutorialManager tutorial = Run.Find<TutorialManager>();
+			Assert.Equal(MainGameManager.GameState.GAME_END, MainGameManager.Instance.GetGameState());
+			run.Do("wait 0.7");
+			Assert.True(tutorial.IsWaitSpike);
+			Assert.Equal(MainGameManager.GameState.SERVE, MainGameManager.Instance.GetGameState());
+			run.Do("wait 3.6", Action, "wait 2");
+			Assert.False(tutorial.IsWaitSpike);
+			Assert.Contains("IsWaitSpike", run.Output);
 		}
 	}
 }
