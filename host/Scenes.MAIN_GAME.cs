@@ -141,7 +141,8 @@ namespace Host
 			floor.tag = "Field";
 			floor.AddComponent<BoxCollider>().size = new Vector3(60f, 1f, 80f);
 			GameObject net = Child(root, "net", new Vector3(0f, NetTop * 0.5f, 0f)).gameObject;
-			net.AddComponent<BoxCollider>().size = new Vector3(CourtHalfWidth * 2f + 1f, NetTop, 0.1f);
+			// The net is a sheet: its top is an edge that a ball rolls off, to one side.
+			net.AddComponent<BoxCollider>().size = new Vector3(CourtHalfWidth * 2f + 1f, NetTop, 0f);
 			GameObject netWall = Child(root, "netWall", new Vector3(0f, 3f, 0f)).gameObject;
 			netWall.layer = LayerMask.NameToLayer("NetWall");
 			netWall.AddComponent<BoxCollider>().size = new Vector3(CourtHalfWidth * 2f + 4f, 6f, 0.1f);

@@ -344,7 +344,10 @@ namespace UnityEngine
 						continue;
 					}
 					Vector3 relative = (r1 != null ? r1.velocity : Vector3.zero) - (r2 != null ? r2.velocity : Vector3.zero);
-					Resolve(r1, dynamic1, r2, dynamic2, normal, depth);
+					// A ball rolls: friction holds a sphere only where it lies level, not on a slope or an edge.
+					bool roll1 = c1 is SphereCollider && normal.y < 0.999f;
+					bool roll2 = c2 is SphereCollider && -normal.y < 0.999f;
+					Resolve(r1, dynamic1, roll1, r2, dynamic2, roll2, normal, depth);
 					string collisionMessage = enter ? "OnCollisionEnter" : "OnCollisionStay";
 					ContactPoint[] contacts = { new ContactPoint { point = point, normal = normal } };
 					Collision for1 = new Collision { collider = c2, rigidbody = r2, contacts = contacts, relativeVelocity = relative };
@@ -380,8 +383,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>Pushes the dynamic bodies apart along the normal (from 2 to 1) and stops
-		/// their approach, by their masses, with friction along the surface.</summary>
-		private static void Resolve(Rigidbody r1, bool dynamic1, Rigidbody r2, bool dynamic2, Vector3 normal, float depth)
+		/// their approach, by their masses, with friction along the surface unless the body rolls.</summary>
+		private static void Resolve(Rigidbody r1, bool dynamic1, bool roll1, Rigidbody r2, bool dynamic2, bool roll2, Vector3 normal, float depth)
 		{
 			// The lighter body gives way more.
 			float share1 = dynamic1 ? (dynamic2 ? r2.mass / (r1.mass + r2.mass) : 1f) : 0f;
@@ -403,11 +406,11 @@ namespace UnityEngine
 			}
 			if (dynamic1)
 			{
-				r1.velocity = Friction(r1.velocity - normal * (approach * share1), normal, -approach * share1);
+				r1.velocity = Friction(r1.velocity - normal * (approach * share1), normal, roll1 ? 0f : -approach * share1);
 			}
 			if (dynamic2)
 			{
-				r2.velocity = Friction(r2.velocity + normal * (approach * share2), normal, -approach * share2);
+				r2.velocity = Friction(r2.velocity + normal * (approach * share2), normal, roll2 ? 0f : -approach * share2);
 			}
 		}
 
