@@ -72,8 +72,7 @@ public class GachaResult : MonoBehaviour
 	public void ClickRetryBtn()
 	{
 		Scene_Gacha.RetryNo = fiveItemName[0].text != "" ? Scene_Gacha.FIVE : 1;
-		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.GACHA);
-		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
+		ClickReturnBtn();
 	}
 
 	/// <summary>
