@@ -443,12 +443,6 @@ public class ResultManager : MonoBehaviour
             int point = charaScore.CharaGetPoint(pointRank[i]);
             string name = pointRank[i].GetName();
 
-            // 得点チームの列は前の行まで改行して、他のリストと行を揃える
-            while (getPointList[teamNo].text.Split('\n').Length <= i)
-            {
-                getPointList[teamNo].text += Environment.NewLine;
-                charaNameList[teamNo].text += Environment.NewLine;
-            }
             //得点
             getPointList[teamNo].text += point.ToString() + "点";
             //キャラ名
@@ -460,7 +454,11 @@ public class ResultManager : MonoBehaviour
                 // No separator after the last entry, which avoids a trailing blank line that would
                 // enlarge preferredHeight.
                 outMinutesList.text += Environment.NewLine;
+                getPointList[PT.Player1].text += Environment.NewLine;
+                getPointList[PT.Player2].text += Environment.NewLine;
                 teamNameList.text += Environment.NewLine;
+                charaNameList[PT.Player1].text += Environment.NewLine;
+                charaNameList[PT.Player2].text += Environment.NewLine;
             }
         }
 

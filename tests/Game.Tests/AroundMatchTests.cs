@@ -28,6 +28,18 @@ namespace Game.Tests
 			return match;
 		}
 
+		/// <summary>The result of a match whose points were scored in turn by these players (team * 2 + player).</summary>
+		private static Run ResultOfPoints(string mode, params int[] scorers)
+		{
+			Run run = Match(mode);
+			MainCharacterManager charas = Run.Find<MainCharacterManager>();
+			foreach (int scorer in scorers)
+			{
+				Run.Find<MainGameManager>().GetPointHistory().AddPoint(charas.CharaList[scorer / 2].charas[scorer % 2]);
+			}
+			return Result(run, 0).Do("wait 0.5");
+		}
+
 		private static bool Shown(string name)
 		{
 			return EngineLoop.Objects.Any(o => o.name == name && o.activeInHierarchy);
@@ -202,19 +214,17 @@ namespace Game.Tests
 		[Fact]
 		public void OnlineScoreSecondAbsenceResultListsAndJumpBallHelp()
 		{
-			// The result rows in ranking order: team 0 twice, team 1 once; each team's column keeps the rows.
-			Run run = Match("NETWORK");
-			CharaScore history = Run.Find<MainGameManager>().GetPointHistory();
-			MainCharacterManager charas = Run.Find<MainCharacterManager>();
-			foreach (CharacterScript c in new[] { charas.CharaList[0].charas[0], charas.CharaList[1].charas[0], charas.CharaList[0].charas[1], charas.CharaList[0].charas[0], charas.CharaList[1].charas[0] })
-			{
-				history.AddPoint(c);
-			}
-			Result(run, 0).Do("wait 0.5");
+			// The result rows in ranking order (team 0, team 1, team 0): every team column holds a line a row.
+			Run run = ResultOfPoints("NETWORK", 0, 2, 1, 0, 2);
 			Assert.Contains("NiftyNetwork: battle result WIN 7-0", run.Output);
 			string lists = run.Do("dump ResultManager").Output;
 			Assert.Contains("getPointList0:text=\"2点\\n\\n1点\"", lists);
-			Assert.Contains("getPointList1:text=\"\\n2点\"", lists);
+			Assert.Contains("getPointList1:text=\"\\n2点\\n\"", lists);
+			Assert.Matches("charaNameList0:text=\"[^\"\\\\]+\\\\n\\\\n[^\"\\\\]+\" charaNameList1:text=\"\\\\n[^\"\\\\]+\\\\n\"", lists);
+			// With the last row team 1's, team 0's columns still reach it.
+			lists = ResultOfPoints("SINGLE", 0, 0, 2).Do("dump ResultManager").Output;
+			Assert.Contains("getPointList0:text=\"2点\\n\" getPointList1:text=\"\\n1点\"", lists);
+			Assert.Matches("charaNameList0:text=\"[^\"\\\\]+\\\\n\" charaNameList1:text=\"\\\\n[^\"\\\\]+\"", lists);
 
 			run = Match("NETWORK", "apppause true", "apppause false 45", "apppause true", "apppause false 90", "wait 0.5");
 			Assert.Contains("通信が切断されました", run.Do("dump DM").Output);
