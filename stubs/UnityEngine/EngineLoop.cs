@@ -35,10 +35,6 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Action> SceneBuilders = new Dictionary<string, Action>();
 		/// <summary>Where Debug.Log prints; every line starts with the game time.</summary>
 		public static TextWriter Output = Console.Out;
-		/// <summary>The scene loaded last.</summary>
-		public static string ActiveScene { get; private set; } = "";
-		/// <summary>Exceptions thrown by the game's messages and coroutines (logged, as Unity does).</summary>
-		public static int ExceptionCount { get; private set; }
 
 		#region the frame
 
@@ -113,11 +109,9 @@ namespace UnityEngine
 			fillQueue.Clear();
 			SceneBuilders.Clear();
 			pendingScene = null;
-			ActiveScene = "";
 			fixedTime = 0f;
 			buildDepth = 0;
 			AssetDepth = 0;
-			ExceptionCount = 0;
 			Time.Reset();
 			Input.EndFrame();
 			Input.EndFrame();
@@ -133,7 +127,6 @@ namespace UnityEngine
 
 		internal static void LogException(Exception e)
 		{
-			ExceptionCount++;
 			if (e is TargetInvocationException && e.InnerException != null)
 			{
 				e = e.InnerException;
@@ -495,7 +488,6 @@ namespace UnityEngine
 				}
 			}
 			RunDestroys();
-			ActiveScene = sceneName;
 			BeginBuild();
 			try
 			{

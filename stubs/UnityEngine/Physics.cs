@@ -20,15 +20,10 @@ namespace UnityEngine
 	public enum RigidbodyConstraints
 	{
 		None = 0,
-		FreezePositionX = 2,
-		FreezePositionY = 4,
-		FreezePositionZ = 8,
 		FreezeRotationX = 16,
 		FreezeRotationY = 32,
 		FreezeRotationZ = 64,
-		FreezePosition = 14,
 		FreezeRotation = 112,
-		FreezeAll = 126,
 	}
 
 	public sealed class Rigidbody : Component
@@ -40,7 +35,6 @@ namespace UnityEngine
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
 		public float mass { get; set; } = 1f;
 		public float maxAngularVelocity { get; set; } = 7f;
 		public RigidbodyConstraints constraints { get; set; }
@@ -91,11 +85,8 @@ namespace UnityEngine
 				m_Force = Vector3.zero;
 				return;
 			}
-			Vector3 v = velocity + ((useGravity ? Physics.gravity : Vector3.zero) + m_Force) * dt;
+			Vector3 v = velocity + (Physics.gravity + m_Force) * dt;
 			m_Force = Vector3.zero;
-			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
-			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
-			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
 			velocity = v;
 			transform.position += v * dt;
 			Vector3 w = angularVelocity;
@@ -188,7 +179,6 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
 	}
 
 	public class Collision
@@ -196,7 +186,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Rigidbody rigidbody { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
 		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
 		public Transform transform { get { return gameObject.transform; } }
 	}
@@ -204,9 +193,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	/// <summary>A collider's shape in world space.</summary>
@@ -260,10 +246,9 @@ namespace UnityEngine
 
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		public static void IgnoreLayerCollision(int layer1, int layer2)
 		{
-			(int, int) key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
-			if (ignore) ignoredLayers.Add(key); else ignoredLayers.Remove(key);
+			ignoredLayers.Add((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
 		}
 
 		internal static void Reset()
@@ -275,37 +260,13 @@ namespace UnityEngine
 
 		private static List<Collider> LiveColliders()
 		{
-			List<Collider> list = new List<Collider>();
-			foreach (GameObject go in EngineLoop.Objects)
-			{
-				if (!go.activeInHierarchy)
-				{
-					continue;
-				}
-				foreach (Component c in go.m_Components)
-				{
-					if (c is Collider col && col.enabled && !col.m_Destroyed)
-					{
-						list.Add(col);
-					}
-				}
-			}
-			return list;
+			return new List<Collider>(Object.FindObjectsOfType<Collider>()).FindAll(c => c.enabled);
 		}
 
 		/// <summary>One physics step: moves the bodies, then settles and reports contacts.</summary>
 		internal static void Step(float dt)
 		{
-			List<Rigidbody> bodies = new List<Rigidbody>();
-			foreach (GameObject go in EngineLoop.Objects)
-			{
-				Rigidbody body = go.activeInHierarchy ? go.m_Components.Find(c => c is Rigidbody) as Rigidbody : null;
-				if (body != null)
-				{
-					bodies.Add(body);
-				}
-			}
-			foreach (Rigidbody body in bodies)
+			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
 			{
 				body.Integrate(dt);
 			}
@@ -343,15 +304,14 @@ namespace UnityEngine
 						messages.Add(() => { Send(c1, message, c2); Send(c2, message, c1); });
 						continue;
 					}
-					Vector3 relative = (r1 != null ? r1.velocity : Vector3.zero) - (r2 != null ? r2.velocity : Vector3.zero);
 					// A ball rolls: friction holds a sphere only where it lies level, not on a slope or an edge.
 					bool roll1 = c1 is SphereCollider && normal.y < 0.999f;
 					bool roll2 = c2 is SphereCollider && -normal.y < 0.999f;
 					Resolve(r1, dynamic1, roll1, r2, dynamic2, roll2, normal, depth);
 					string collisionMessage = enter ? "OnCollisionEnter" : "OnCollisionStay";
-					ContactPoint[] contacts = { new ContactPoint { point = point, normal = normal } };
-					Collision for1 = new Collision { collider = c2, rigidbody = r2, contacts = contacts, relativeVelocity = relative };
-					Collision for2 = new Collision { collider = c1, rigidbody = r1, contacts = contacts, relativeVelocity = -relative };
+					ContactPoint[] contacts = { new ContactPoint { point = point } };
+					Collision for1 = new Collision { collider = c2, rigidbody = r2, contacts = contacts };
+					Collision for2 = new Collision { collider = c1, rigidbody = r1, contacts = contacts };
 					messages.Add(() => { Send(c1, collisionMessage, for1); Send(c2, collisionMessage, for2); });
 				}
 			}
@@ -397,8 +357,8 @@ namespace UnityEngine
 			{
 				r2.transform.position -= normal * (depth * share2);
 			}
-			Vector3 v1 = dynamic1 ? r1.velocity : (r1 != null ? r1.velocity : Vector3.zero);
-			Vector3 v2 = dynamic2 ? r2.velocity : (r2 != null ? r2.velocity : Vector3.zero);
+			Vector3 v1 = r1 != null ? r1.velocity : Vector3.zero;
+			Vector3 v2 = r2 != null ? r2.velocity : Vector3.zero;
 			float approach = Vector3.Dot(v1 - v2, normal);
 			if (approach >= 0f)
 			{
@@ -550,13 +510,13 @@ namespace UnityEngine
 			float step = Math.Max(0.01f, radius * 0.25f);
 			for (float travelled = 0f; travelled <= maxDistance; travelled += step)
 			{
-				Vector3 offset = direction * Math.Min(travelled, maxDistance);
+				Vector3 offset = direction * travelled;
 				Shape sweep = Shape.Segment(point1 + offset, point2 + offset, radius);
 				foreach (Collider c in colliders)
 				{
-					if (Overlap(sweep, c.GetShape(), out Vector3 normal, out float depth, out Vector3 point))
+					if (Overlap(sweep, c.GetShape(), out _, out _, out _))
 					{
-						hitInfo = new RaycastHit { collider = c, point = point, normal = normal, distance = Math.Min(travelled, maxDistance) };
+						hitInfo = new RaycastHit { collider = c };
 						return true;
 					}
 				}

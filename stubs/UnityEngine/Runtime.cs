@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 
 namespace UnityEngine
 {
@@ -69,7 +68,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -78,12 +76,11 @@ namespace UnityEngine
 	public static class Input
 	{
 		private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-		private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 		private static readonly List<Touch> touches = new List<Touch>();
 		private static readonly List<Touch> nextTouches = new List<Touch>();
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
+		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static int touchCount { get { return touches.Count; } }
@@ -93,22 +90,19 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key)
 		{
 			down.Add(key);
-			held.Add(key);
 		}
 
 		/// <summary>A tap: the finger lands on this frame and lifts on the next.</summary>
 		public static void Tap(Vector2 position)
 		{
-			int id = touches.Count;
-			touches.Add(new Touch { fingerId = id, position = position, phase = TouchPhase.Began });
-			nextTouches.Add(new Touch { fingerId = id, position = position, phase = TouchPhase.Ended });
+			touches.Add(new Touch { position = position, phase = TouchPhase.Began });
+			nextTouches.Add(new Touch { position = position, phase = TouchPhase.Ended });
 		}
 
 		internal static void EndFrame()
 		{
 			up.Clear();
-			up.UnionWith(held);
-			held.Clear();
+			up.UnionWith(down);
 			down.Clear();
 			touches.Clear();
 			touches.AddRange(nextTouches);
@@ -116,13 +110,10 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Kept in memory; Save writes them to FilePath when the host set one.</summary>
+	/// <summary>Kept in memory.</summary>
 	public static class PlayerPrefs
 	{
 		private static readonly Dictionary<string, string> values = new Dictionary<string, string>();
-
-		/// <summary>The file that Save writes and Load reads (none: memory only).</summary>
-		public static string FilePath;
 
 		public static int GetInt(string key, int defaultValue)
 		{
@@ -141,37 +132,7 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); }
 
-		public static void Save()
-		{
-			if (string.IsNullOrEmpty(FilePath))
-			{
-				return;
-			}
-			using (StreamWriter w = new StreamWriter(FilePath))
-			{
-				foreach (KeyValuePair<string, string> pair in values)
-				{
-					w.WriteLine(pair.Key + "\t" + pair.Value.Replace("\\", "\\\\").Replace("\n", "\\n"));
-				}
-			}
-		}
-
-		/// <summary>Reads the values saved in FilePath, if it exists.</summary>
-		public static void Load()
-		{
-			if (string.IsNullOrEmpty(FilePath) || !File.Exists(FilePath))
-			{
-				return;
-			}
-			foreach (string line in File.ReadAllLines(FilePath))
-			{
-				int tab = line.IndexOf('\t');
-				if (tab > 0)
-				{
-					values[line.Substring(0, tab)] = line.Substring(tab + 1).Replace("\\n", "\n").Replace("\\\\", "\\");
-				}
-			}
-		}
+		public static void Save() { }
 	}
 
 	/// <summary>Assets by path: prefabs that the host registered, else blank placeholders.</summary>
