@@ -315,10 +315,9 @@ namespace UnityEngine
 			{
 				ActivateBehaviour(mb);
 			}
-			else if (mb.m_EnableCalled)
+			else
 			{
-				mb.m_EnableCalled = false;
-				Call(mb, "OnDisable");
+				DisableBehaviour(mb);
 			}
 		}
 
@@ -358,6 +357,15 @@ namespace UnityEngine
 			}
 		}
 
+		private static void DisableBehaviour(MonoBehaviour mb)
+		{
+			if (mb.m_EnableCalled)
+			{
+				mb.m_EnableCalled = false;
+				Call(mb, "OnDisable");
+			}
+		}
+
 		private static void Deactivate(GameObject go)
 		{
 			foreach (Component c in go.m_Components.ToArray())
@@ -365,11 +373,7 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb)
 				{
 					StopCoroutines(mb);
-					if (mb.m_EnableCalled)
-					{
-						mb.m_EnableCalled = false;
-						Call(mb, "OnDisable");
-					}
+					DisableBehaviour(mb);
 				}
 			}
 			foreach (Transform child in go.transform.m_Children.ToArray())
@@ -399,7 +403,6 @@ namespace UnityEngine
 			}
 			objects.RemoveAll(go => go.m_Destroyed);
 			behaviours.RemoveAll(mb => mb.m_Destroyed);
-			coroutines.RemoveAll(c => c.m_Done);
 		}
 
 		private static void DestroyNow(Object obj)
@@ -427,11 +430,7 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb)
 				{
 					StopCoroutines(mb);
-					if (mb.m_EnableCalled)
-					{
-						mb.m_EnableCalled = false;
-						Call(mb, "OnDisable");
-					}
+					DisableBehaviour(mb);
 					if (mb.m_Awoken)
 					{
 						Call(mb, "OnDestroy");
@@ -616,7 +615,7 @@ namespace UnityEngine
 			{
 				StopCoroutine(c);
 			}
-			invokes.RemoveAll(i => i.owner == mb);
+			CancelInvoke(mb);
 		}
 
 		private static void Step(Coroutine c)
@@ -642,7 +641,7 @@ namespace UnityEngine
 			{
 				c.m_ResumeTime = Time.time + seconds.m_Seconds;
 			}
-			else if (wait is IEnumerator nested && !(wait is CustomYieldInstruction))
+			else if (wait is IEnumerator nested)
 			{
 				Coroutine child = StartCoroutine(c.m_Owner, nested);
 				child.m_Parent = c;
@@ -885,11 +884,11 @@ namespace UnityEngine
 				m_ActiveSelf = source.m_ActiveSelf,
 				m_IsPlaceholder = source.m_IsPlaceholder,
 			};
-			Transform t = source.transform is RectTransform rect ? SwapToRect(go) : go.transform;
-			if (t is RectTransform newRect)
+			if (source.transform is RectTransform rect)
 			{
-				newRect.sizeDelta = ((RectTransform)source.transform).sizeDelta;
+				SwapToRect(go).sizeDelta = rect.sizeDelta;
 			}
+			Transform t = go.transform;
 			t.m_LocalPosition = source.transform.m_LocalPosition;
 			t.m_LocalRotation = source.transform.m_LocalRotation;
 			t.m_LocalScale = source.transform.m_LocalScale;

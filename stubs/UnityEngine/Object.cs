@@ -104,8 +104,6 @@ namespace UnityEngine
 		internal bool m_IsAsset;
 		private Transform m_Transform;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -206,8 +204,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 
 		/// <summary>Every component of the type on this object.</summary>
 		public T[] GetComponents<T>() { return m_GameObject.m_Components.FindAll(c => c is T && !c.m_Destroyed).ConvertAll(c => (T)(object)c).ToArray(); }
