@@ -24,7 +24,7 @@ namespace Host
 				}
 				if (type != null)
 				{
-					if (Array.Exists(Own(go), c => type.IsInstanceOfType(c)))
+					if (Array.Exists(go.transform.GetComponents<Component>(), c => type.IsInstanceOfType(c)))
 					{
 						Debug.Log(Path(go) + " " + Position(go) + Shown(go, true));
 					}
@@ -60,7 +60,7 @@ namespace Host
 		private static string Shown(GameObject go, bool children)
 		{
 			StringBuilder sb = new StringBuilder();
-			foreach (Component c in children ? go.transform.GetComponentsInChildren<Component>(false) : Own(go))
+			foreach (Component c in children ? go.transform.GetComponentsInChildren<Component>(false) : go.transform.GetComponents<Component>())
 			{
 				string prefix = children && c.gameObject != go ? " " + c.gameObject.name + ":" : " ";
 				switch (c)
@@ -90,11 +90,6 @@ namespace Host
 				}
 			}
 			return sb.ToString();
-		}
-
-		private static Component[] Own(GameObject go)
-		{
-			return Array.FindAll(go.transform.GetComponentsInChildren<Component>(false), c => c.gameObject == go);
 		}
 	}
 }

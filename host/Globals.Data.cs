@@ -5,7 +5,7 @@ namespace Host
 	public static partial class Globals
 	{
 		/// <summary>The game's data managers; their tables are in their classes.</summary>
-		static partial void CreateData()
+		private static void CreateData()
 		{
 			Keep(new GameObject("StageListManager")).AddComponent<StageListManager>();
 			Keep(new GameObject("BallListManager")).AddComponent<BallListManager>();

@@ -22,9 +22,9 @@ namespace Host
 			tk2dSpriteController[] arrows = new tk2dSpriteController[2];
 			for (int i = 0; i < 2; i++)
 			{
-				texts[i] = Child<tk2dSpriteController>(anchors[i], "helpText", Vector3.zero);
+				texts[i] = Globals.Child<tk2dSpriteController>(anchors[i], "helpText");
 				texts[i].TextureName = "help_jump_ball";
-				arrows[i] = Child<tk2dSpriteController>(anchors[i], "helpArrow", new Vector3(0f, 60f, 0f));
+				arrows[i] = Globals.Child<tk2dSpriteController>(anchors[i], "helpArrow", new Vector3(0f, 60f, 0f));
 				arrows[i].TextureName = "help_arrow";
 			}
 			Globals.SetField(help, "helpAnchor", System.Array.ConvertAll(anchors, a => a.gameObject));
@@ -35,9 +35,9 @@ namespace Host
 		/// <summary>The bar is inside the object that shows and hides.</summary>
 		public static void TimeLimitGauge(TimeLimitGauge limit)
 		{
-			Transform obj = Child<Transform>(limit, "obj", Vector3.zero);
+			Transform obj = Globals.Child<Transform>(limit, "obj");
 			Globals.SetField(limit, "obj", obj.gameObject);
-			Globals.SetField(limit, "gauge", Child<tk2dSlicedController>(obj, "gauge", Vector3.zero));
+			Globals.SetField(limit, "gauge", Globals.Child<tk2dSlicedController>(obj, "gauge"));
 		}
 
 		/// <summary>The picture rises from 100 below its place.</summary>

@@ -26,17 +26,9 @@ namespace Host
 			T[] children = new T[positions.Length];
 			for (int i = 0; i < positions.Length; i++)
 			{
-				children[i] = Child<T>(owner, name + i, positions[i]);
+				children[i] = Globals.Child<T>(owner, name + i, positions[i]);
 			}
 			return children;
-		}
-
-		private static T Child<T>(Component owner, string name, Vector3 position) where T : Component
-		{
-			GameObject go = new GameObject(name);
-			go.transform.SetParent(owner.transform, false);
-			go.transform.localPosition = position;
-			return go.GetComponent<T>() ?? go.AddComponent<T>();
 		}
 
 		/// <summary>A bracket of two players, MYSELF left and ENEMY right: a line up from each,
@@ -79,7 +71,7 @@ namespace Host
 		/// <summary>Two cars and the usual and the rare paint.</summary>
 		public static void TrainScript(TrainScript train)
 		{
-			GameObject body = Child<Transform>(train, "trainObj", Vector3.zero).gameObject;
+			GameObject body = Globals.Child<Transform>(train, "trainObj").gameObject;
 			Globals.SetField(train, "trainObj", body);
 			Globals.SetField(train, "trainMesh", Children<MeshRenderer>(body.transform, "car", Vector3.zero, new Vector3(0f, 0f, 3f)));
 			Globals.SetField(train, "trainMaterial", new[] { new Material { name = "train_usual" }, new Material { name = "train_rare" } });
@@ -99,7 +91,7 @@ namespace Host
 		/// <summary>The kicker's four poses, and where the kicker and the ball start, meet and end.</summary>
 		public static void AccessAnimation(AccessAnimation kick)
 		{
-			tk2dSpriteController ball = Child<tk2dSpriteController>(kick, "ball", Vector3.zero);
+			tk2dSpriteController ball = Globals.Child<tk2dSpriteController>(kick, "ball");
 			ball.TextureName = "ball";
 			Globals.SetField(kick, "ball", ball);
 			Globals.SetField(kick, "charaSpriteList", System.Array.ConvertAll(new[] { "stand", "run", "jump", "kick" }, n => new Sprite { name = "chara_" + n }));
@@ -116,7 +108,7 @@ namespace Host
 		/// <summary>A model with a body mesh (also the CharaUniform prefab).</summary>
 		public static void CharaUniform(CharaUniform chara)
 		{
-			Child<SkinnedMeshRenderer>(chara, "body", Vector3.zero);
+			Globals.Child<SkinnedMeshRenderer>(chara, "body");
 		}
 
 		/// <summary>The four dialogs, three help pages and the two uniform unlock pages, all hidden
@@ -144,15 +136,14 @@ namespace Host
 			Resources.Register(ResourceName.CHARA_UNIFORM, () =>
 			{
 				GameObject model = new GameObject("CharaUniform");
-				model.AddComponent<CharaUniform>();
-				Give(model);
+				CharaUniform(model.AddComponent<CharaUniform>());
 				return model;
 			});
 		}
 
 		private static GameObject[] Hidden(Component owner, params string[] names)
 		{
-			GameObject[] objects = System.Array.ConvertAll(names, n => Child<Transform>(owner, n, Vector3.zero).gameObject);
+			GameObject[] objects = System.Array.ConvertAll(names, n => Globals.Child<Transform>(owner, n).gameObject);
 			System.Array.ForEach(objects, o => o.SetActive(false));
 			return objects;
 		}

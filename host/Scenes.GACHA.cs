@@ -13,43 +13,42 @@ namespace Host
 		/// </summary>
 		public static void GACHA()
 		{
-			SetLayers();
 			Placed.RegisterCharaUniform();
 			Scene_Gacha scene = new GameObject("Scene_Gacha").AddComponent<Scene_Gacha>();
 			Transform stage = new GameObject("stage").transform;
-			Child(stage, "floor", new Vector3(0f, -0.5f, 0f)).gameObject.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
+			Globals.Child<BoxCollider>(stage, "floor", new Vector3(0f, -0.5f, 0f)).size = new Vector3(40f, 1f, 40f);
 
-			Transform[] openAnchors = { Child(stage, "expandAnchor", new Vector3(0f, 2f, 3f)), Child(stage, "openAnchor", new Vector3(0f, 2.5f, 3f)) };
+			Transform[] openAnchors = { Globals.Child<Transform>(stage, "expandAnchor", new Vector3(0f, 2f, 3f)), Globals.Child<Transform>(stage, "openAnchor", new Vector3(0f, 2.5f, 3f)) };
 			GachaCapsule[] capsules = new GachaCapsule[5];
 			for (int i = 0; i < capsules.Length; i++)
 			{
-				GameObject go = Child(stage, "capsule" + i, new Vector3(i - 2f, 2f, 6f)).gameObject;
+				GameObject go = Globals.Child<Transform>(stage, "capsule" + i, new Vector3(i - 2f, 2f, 6f)).gameObject;
 				go.AddComponent<SphereCollider>().radius = 0.3f;
 				capsules[i] = go.AddComponent<GachaCapsule>();
 				go.GetComponent<Rigidbody>().isKinematic = true;
 				Globals.SetField(capsules[i], "moveAnchor", openAnchors);
 			}
 			Globals.SetField(scene, "capsuleObj", capsules);
-			Globals.SetField(scene, "underButtonAcnhor", new[] { Child(scene.transform, "underButtons", Vector3.zero).gameObject });
+			Globals.SetField(scene, "underButtonAcnhor", new[] { Globals.Child<Transform>(scene, "underButtons").gameObject });
 			GameObject[] charaButtons = new GameObject[5];
 			for (int i = 0; i < charaButtons.Length; i++)
 			{
-				charaButtons[i] = Child(scene.transform, "charaSelectBtn" + i, Vector3.zero).gameObject;
+				charaButtons[i] = Globals.Child<Transform>(scene, "charaSelectBtn" + i).gameObject;
 			}
 			Globals.SetField(scene, "charaSelectBtn", charaButtons);
 
-			GachaProduction production = Add<GachaProduction>(scene);
+			GachaProduction production = Globals.Child<GachaProduction>(scene);
 			Globals.SetField(scene, "gachaProduction", production);
-			Transform cameraRoot = Child(stage, "cameraRoot", new Vector3(0f, 4f, -10f));
+			Transform cameraRoot = Globals.Child<Transform>(stage, "cameraRoot", new Vector3(0f, 4f, -10f));
 			Globals.SetField(production, "stageCameraRoot", cameraRoot);
-			Globals.SetField(production, "stageCamera", Child(cameraRoot, "stageCamera", Vector3.zero).gameObject.AddComponent<Camera>());
-			Transform[] cameraAnchors = { Child(stage, "cameraAnchor0", new Vector3(0f, 4f, -10f)), Child(stage, "cameraAnchor1", new Vector3(0f, 3f, -4f)), Child(stage, "cameraAnchor2", new Vector3(0f, 3f, -6f)) };
-			foreach (Transform anchor in cameraAnchors)
+			Globals.SetField(production, "stageCamera", Globals.Child<Camera>(cameraRoot, "stageCamera"));
+			Globals.SetField(production, "cameraMoveAnchor", new[]
 			{
-				anchor.localRotation = Quaternion.Euler(15f, 0f, 0f);
-			}
-			Globals.SetField(production, "cameraMoveAnchor", cameraAnchors);
-			Globals.SetField(production, "serviceAnchor", Child(stage, "serviceAnchor", Vector3.zero));
+				CameraAnchor(stage, "cameraAnchor0", new Vector3(0f, 4f, -10f), 15f),
+				CameraAnchor(stage, "cameraAnchor1", new Vector3(0f, 3f, -4f), 15f),
+				CameraAnchor(stage, "cameraAnchor2", new Vector3(0f, 3f, -6f), 15f),
+			});
+			Globals.SetField(production, "serviceAnchor", Globals.Child<Transform>(stage, "serviceAnchor"));
 			Globals.SetField(production, "upPower", new Vector3(0f, 3f, 0f));
 			Globals.SetField(production, "rareCutinMask", new GameObject[2]);
 
@@ -60,38 +59,38 @@ namespace Host
 			for (int i = 0; i < charas.Length; i++)
 			{
 				charas[i] = GachaChara(stage, i);
-				paths[i] = Child(stage, "path" + i, Vector3.zero).gameObject.AddComponent<GachaCharaMovePath>();
+				paths[i] = Globals.Child<GachaCharaMovePath>(stage, "path" + i);
 				Globals.SetField(paths[i], "path", new[]
 				{
-					Child(paths[i].transform, "p0", Vector3.zero), Child(paths[i].transform, "p1", new Vector3(1.5f, 0f, 0f)),
-					Child(paths[i].transform, "p2", new Vector3(1.5f, 0f, 1.5f)), Child(paths[i].transform, "p3", new Vector3(0f, 0f, 1.5f)),
-					Child(paths[i].transform, "p4", Vector3.zero),
+					Globals.Child<Transform>(paths[i], "p0"), Globals.Child<Transform>(paths[i], "p1", new Vector3(1.5f, 0f, 0f)),
+					Globals.Child<Transform>(paths[i], "p2", new Vector3(1.5f, 0f, 1.5f)), Globals.Child<Transform>(paths[i], "p3", new Vector3(0f, 0f, 1.5f)),
+					Globals.Child<Transform>(paths[i], "p4"),
 				});
-				nameAnchors[i] = Child(production.transform, "charaAnchor" + i, Vector3.zero).gameObject;
-				names[i] = Child(nameAnchors[i].transform, "name", Vector3.zero).gameObject.AddComponent<TextMeshPro>();
+				nameAnchors[i] = Globals.Child<Transform>(production, "charaAnchor" + i).gameObject;
+				names[i] = Globals.Child<TextMeshPro>(nameAnchors[i].transform, "name");
 			}
 			Globals.SetField(production, "targetCharaObj", charas);
 			Globals.SetField(production, "charaMovePath", paths);
 			Globals.SetField(production, "charaAnchor", nameAnchors);
 			Globals.SetField(production, "targetCharaNameText", names);
 
-			GachaResult result = Add<GachaResult>(scene);
+			GachaResult result = Globals.Child<GachaResult>(scene);
 			result.gameObject.SetActive(false);
 			Globals.SetField(scene, "result", result);
 			Globals.SetField(result, "sceneGacha", scene);
-			Transform items = Child(result.transform, "itemsAnchor", new Vector3(0f, 100f, 0f));
+			Transform items = Globals.Child<Transform>(result, "itemsAnchor", new Vector3(0f, 100f, 0f));
 			Globals.SetField(result, "itemsAnchor", items);
-			Globals.SetField(result, "formationObj", Child(items, "formationObj", Vector3.zero).gameObject);
-			Globals.SetField(result, "itemName", Child(items, "itemName", Vector3.zero).gameObject.AddComponent<TextMeshPro>());
+			Globals.SetField(result, "formationObj", Globals.Child<Transform>(items, "formationObj").gameObject);
+			Globals.SetField(result, "itemName", Globals.Child<TextMeshPro>(items, "itemName"));
 			TextMeshPro[] fiveNames = new TextMeshPro[5];
 			for (int i = 0; i < fiveNames.Length; i++)
 			{
-				fiveNames[i] = Child(items, "fiveItemName" + i, new Vector3(i * 300f - 600f, 0f, 0f)).gameObject.AddComponent<TextMeshPro>();
+				fiveNames[i] = Globals.Child<TextMeshPro>(items, "fiveItemName" + i, new Vector3(i * 300f - 600f, 0f, 0f));
 			}
 			Globals.SetField(result, "fiveItemName", fiveNames);
 
-			BallManager balls = Add<BallManager>(scene);
-			BallScript idle = Child(stage, "Ball", new Vector3(0f, 0.2f, -20f)).gameObject.AddComponent<BallScript>();
+			BallManager balls = Globals.Child<BallManager>(scene);
+			BallScript idle = Globals.Child<BallScript>(stage, "Ball", new Vector3(0f, 0.2f, -20f));
 			idle.GetComponent<Rigidbody>().isKinematic = true;
 			Globals.SetField(balls, "ball", idle);
 		}
@@ -100,7 +99,7 @@ namespace Host
 		/// capsule knows by its tag.</summary>
 		private static GachaCharacter GachaChara(Transform stage, int i)
 		{
-			GameObject go = Child(stage, "chara" + i, new Vector3(i * 2f - 4f, 0f, -3f)).gameObject;
+			GameObject go = Globals.Child<Transform>(stage, "chara" + i, new Vector3(i * 2f - 4f, 0f, -3f)).gameObject;
 			CapsuleCollider body = go.AddComponent<CapsuleCollider>();
 			body.center = new Vector3(0f, 0.85f, 0f);
 			body.radius = 0.3f;
@@ -110,11 +109,11 @@ namespace Host
 			rigid.constraints = RigidbodyConstraints.FreezeRotation;
 			Placed.CharaUniform(go.AddComponent<CharaUniform>());
 			GachaCharacter chara = go.AddComponent<GachaCharacter>();
-			GameObject ball = new GameObject("ball") { tag = "Ball", layer = LayerMask.NameToLayer("Ball") };
-			ball.transform.SetParent(go.transform, false);
-			chara.ball = ball.AddComponent<BallScript>();
-			ball.GetComponent<Rigidbody>().mass = 0.15f;
-			ball.GetComponent<SphereCollider>().radius = 0.15f;
+			chara.ball = Globals.Child<BallScript>(go.transform, "ball");
+			chara.ball.tag = "Ball";
+			chara.ball.gameObject.layer = LayerMask.NameToLayer("Ball");
+			chara.ball.GetComponent<Rigidbody>().mass = 0.15f;
+			chara.ball.GetComponent<SphereCollider>().radius = 0.15f;
 			return chara;
 		}
 	}

@@ -13,31 +13,22 @@ namespace Host
 		/// </summary>
 		public static void MINI_GAME()
 		{
-			SetLayers();
-			BuildField(typeof(MiniGameBall));
-			FieldManager field = Object.FindObjectOfType<FieldManager>();
-			Camera camera = field.Get3dCamera();
-			MiniGameBall ball = Object.FindObjectOfType<MiniGameBall>();
+			(Camera camera, MiniGameBall ball) = BuildField<MiniGameBall>();
 			ball.transform.position = new Vector3(0.8f, 0.2f, -1.2f);
 			ball.GetComponent<Rigidbody>().isKinematic = true;
 
 			Scene_MiniGame scene = new GameObject("MiniGame").AddComponent<Scene_MiniGame>();
 			scene.transform.position = Globals.UiPlane;
-			ControllerManager controls = Root<ControllerManager>();
+			ControllerManager controls = new GameObject("ControllerManager").AddComponent<ControllerManager>();
 			controls.transform.position = Globals.UiPlane;
-			Globals.SetField(controls, "stickObj", new ControllerManager.StickObj[2]);
-			// The whole screen takes touches.
-			BoxCollider touchArea = Globals.NewChild(controls.gameObject, "touchArea").AddComponent<BoxCollider>();
-			touchArea.size = new Vector3(Screen.width, Screen.height, 1f);
-			touchArea.enabled = false;
-			Globals.SetField(controls, "touchArea", touchArea.gameObject);
-			Globals.SetField(Root<MainCharacterManager>(), "cursor", new CharacterCursor[1]);
+			Controls(controls);
+			Globals.SetField(new GameObject("MainCharacterManager").AddComponent<MainCharacterManager>(), "cursor", new CharacterCursor[1]);
 
-			MiniGameCharacterController controller = Root<MiniGameCharacterController>();
+			MiniGameCharacterController controller = new GameObject("MiniGameCharacterController").AddComponent<MiniGameCharacterController>();
 			controller.setter = MiniGameChara(controller, "setter", new Vector3(1.2f, 0f, -0.8f));
 			controller.spiker = MiniGameChara(controller, "spiker", new Vector3(0f, 0f, -3.5f));
 
-			MiniGameTarget target = Root<MiniGameTarget>();
+			MiniGameTarget target = new GameObject("MiniGameTarget").AddComponent<MiniGameTarget>();
 			target.tag = "MiniGameTarget";
 			target.transform.position = new Vector3(0f, 0f, 7f);
 			BoxCollider board = target.gameObject.AddComponent<BoxCollider>();
@@ -47,41 +38,35 @@ namespace Host
 			int[] points = { 100, 200, 100, 200, 300, 200, 100, 200, 100 };
 			for (int i = 0; i < panels.Length; i++)
 			{
-				panels[i] = Child(target.transform, "panel" + i, new Vector3((i % 3 - 1) * 1.2f, 0.5f + i / 3 * 1.2f, 0f)).gameObject.AddComponent<MiniGamePanel>();
+				panels[i] = Globals.Child<MiniGamePanel>(target, "panel" + i, new Vector3((i % 3 - 1) * 1.2f, 0.5f + i / 3 * 1.2f, 0f));
 				panels[i].gameObject.AddComponent<BoxCollider>().size = new Vector3(1.1f, 1.1f, 0.1f);
 				panels[i].gameObject.AddComponent<Rigidbody>().isKinematic = true;
 				Globals.SetField(panels[i], "point", points[i]);
 			}
 			Globals.SetField(target, "panels", panels);
 
-			MiniGameResult result = Root<MiniGameResult>();
+			MiniGameResult result = new GameObject("MiniGameResult").AddComponent<MiniGameResult>();
 			result.transform.position = Globals.UiPlane;
-			GameObject resultObj = Globals.NewChild(result.gameObject, "resultObj");
-			Globals.SetField(result, "resultObj", resultObj);
-			Globals.SetField(result, "scoreText", Globals.NewChild(resultObj, "scoreText").AddComponent<TextMeshPro>());
-			Globals.SetField(result, "pointText", Globals.NewChild(resultObj, "pointText").AddComponent<TextMeshPro>());
+			Transform resultObj = Globals.Child<Transform>(result, "resultObj");
+			Globals.SetField(result, "resultObj", resultObj.gameObject);
+			Globals.SetField(result, "scoreText", Globals.Child<TextMeshPro>(resultObj, "scoreText"));
+			Globals.SetField(result, "pointText", Globals.Child<TextMeshPro>(resultObj, "pointText"));
 			Globals.SetField(result, "scene_MiniGame", scene);
 
-			GameObject root = scene.gameObject;
-			GameObject timeCheck = Globals.NewChild(root, "timeCheckDialog");
-			Globals.SetField(scene, "timeCheckDialog", timeCheck);
-			Globals.SetField(scene, "timeText", Globals.NewChild(timeCheck, "timeText").AddComponent<TextMeshPro>());
+			Transform timeCheck = Globals.Child<Transform>(scene, "timeCheckDialog");
+			Globals.SetField(scene, "timeCheckDialog", timeCheck.gameObject);
+			Globals.SetField(scene, "timeText", Globals.Child<TextMeshPro>(timeCheck, "timeText"));
 			Globals.SetField(scene, "cameraRoot", camera.transform.parent);
 			Globals.SetField(scene, "mainCamera", camera);
 			Globals.SetField(scene, "cameraMoveAnchor", new[]
 			{
-				CameraAnchor(root, "start", new Vector3(0f, 12f, -14f), 35f),
-				CameraAnchor(root, "kickCheck", new Vector3(0f, 4f, -9f), 15f),
-				CameraAnchor(root, "shoot", new Vector3(0f, 5f, -4f), 20f),
+				CameraAnchor(scene, "start", new Vector3(0f, 12f, -14f), 35f),
+				CameraAnchor(scene, "kickCheck", new Vector3(0f, 4f, -9f), 15f),
+				CameraAnchor(scene, "shoot", new Vector3(0f, 5f, -4f), 20f),
 			});
 			Globals.SetField(scene, "targetObj", target);
 			Globals.SetField(scene, "miniGameResult", result);
 			Globals.SetField(scene, "miniGameCharacterController", controller);
-		}
-
-		private static T Root<T>() where T : Component
-		{
-			return new GameObject(typeof(T).Name).AddComponent<T>();
 		}
 
 		private static MiniGameCharacter MiniGameChara(Component parent, string name, Vector3 position)
@@ -93,9 +78,9 @@ namespace Host
 			return go.GetComponent<MiniGameCharacter>();
 		}
 
-		private static Transform CameraAnchor(GameObject root, string name, Vector3 position, float pitch)
+		private static Transform CameraAnchor(Component parent, string name, Vector3 position, float pitch)
 		{
-			Transform anchor = Child(root.transform, name, position);
+			Transform anchor = Globals.Child<Transform>(parent, name, position);
 			anchor.localRotation = Quaternion.Euler(pitch, 0f, 0f);
 			return anchor;
 		}

@@ -11,38 +11,35 @@ namespace Host
 		/// </summary>
 		public static void ONLINE_BATTLE()
 		{
-			GameObject root = new GameObject("Scene_Online");
-			Scene_Online scene = root.AddComponent<Scene_Online>();
+			Scene_Online scene = new GameObject("Scene_Online").AddComponent<Scene_Online>();
 			OnlineProfile profile = Panel<OnlineProfile>(scene);
 			Globals.SetField(scene, "onlineProfile", profile);
 			Globals.SetField(scene, "onlineMain", Panel<OnlineMain>(scene));
 			Globals.SetField(scene, "onlineSelect", Panel<OnlineSelect>(scene));
 			Globals.SetField(scene, "onlineRanking", Panel<OnlineRanking>(scene));
-			GameObject battle = Globals.NewChild(root, "battleDialog");
-			battle.SetActive(false);
-			scene.battleDialog = battle.AddComponent<OnlineBattleDialog>();
-			scene.accessFailedDialog = Dialog<OnlineAccessFailedDialog>(root, "message");
-			scene.serverDialog = Dialog<OnlineServerDialog>(root, "message");
-			scene.helpDialog = Dialog<OnlineHelpDialog>(root, "helpText");
+			scene.battleDialog = Globals.Child<OnlineBattleDialog>(scene, "battleDialog");
+			scene.battleDialog.gameObject.SetActive(false);
+			scene.accessFailedDialog = Dialog<OnlineAccessFailedDialog>(scene, "message");
+			scene.serverDialog = Dialog<OnlineServerDialog>(scene, "message");
+			scene.helpDialog = Dialog<OnlineHelpDialog>(scene, "helpText");
 			Globals.SetField(scene.helpDialog, "onlineProfile", profile);
 		}
 
 		private static T Panel<T>(Scene_Online scene) where T : OnlinePanelBase
 		{
-			GameObject go = Globals.NewChild(scene.gameObject, typeof(T).Name);
-			go.SetActive(false);
-			T panel = go.AddComponent<T>();
+			T panel = Globals.Child<T>(scene);
+			panel.gameObject.SetActive(false);
 			Globals.SetField(panel, "sceneOnline", scene);
 			return panel;
 		}
 
-		private static T Dialog<T>(GameObject root, string textField) where T : SimpleDialogBase
+		private static T Dialog<T>(Scene_Online scene, string textField) where T : SimpleDialogBase
 		{
-			T dialog = Globals.NewChild(root, typeof(T).Name).AddComponent<T>();
-			GameObject window = Globals.NewChild(dialog.gameObject, "dialog");
+			T dialog = Globals.Child<T>(scene);
+			GameObject window = Globals.Child<Transform>(dialog, "dialog").gameObject;
 			window.SetActive(false);
 			dialog.SetDialog(window);
-			Globals.SetField(dialog, textField, Globals.NewChild(window, textField).AddComponent<TextMeshPro>());
+			Globals.SetField(dialog, textField, Globals.Child<TextMeshPro>(window.transform, textField));
 			return dialog;
 		}
 	}

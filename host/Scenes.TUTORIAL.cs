@@ -20,7 +20,7 @@ namespace Host
 			match.gameObject.SetActive(false);
 			TutorialManager tutorial = new GameObject("TutorialManager").AddComponent<TutorialManager>();
 			tutorial.transform.position = Globals.UiPlane;
-			TutorialAnimation animation = Add<TutorialAnimation>(tutorial);
+			TutorialAnimation animation = Globals.Child<TutorialAnimation>(tutorial);
 			Globals.SetField(animation, "arrowAnchor", new Transform[3]);
 			Globals.SetField(animation, "fingerAnchor", new Transform[2]);
 			Globals.SetField(animation, "gaugeTexts", new GameObject[6]);

@@ -8,6 +8,7 @@ namespace TMPro
 {
 	public class TMP_Text : MaskableGraphic
 	{
+		private const float FontSize = 36f;
 		private string m_Text = "";
 
 		public string text
@@ -17,7 +18,6 @@ namespace TMPro
 		}
 
 		public Color color { get; set; } = Color.white;
-		public float fontSize { get; set; } = 36f;
 
 		/// <summary>The width of the longest line, each character about half the font size wide.</summary>
 		public float preferredWidth
@@ -29,12 +29,12 @@ namespace TMPro
 				{
 					longest = Math.Max(longest, line.Length);
 				}
-				return longest * fontSize * 0.05f;
+				return longest * FontSize * 0.05f;
 			}
 		}
 
 		/// <summary>The height of the lines.</summary>
-		public float preferredHeight { get { return m_Text.Split('\n').Length * fontSize * 0.12f; } }
+		public float preferredHeight { get { return m_Text.Split('\n').Length * FontSize * 0.12f; } }
 	}
 
 	public class TextMeshPro : TMP_Text

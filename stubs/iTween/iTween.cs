@@ -239,7 +239,7 @@ public class iTween : MonoBehaviour
 				}
 				else
 				{
-					endVector = args["position"] is Vector3 p ? p : args["position"] is Transform t ? (isLocal ? t.localPosition : t.position) : Axes(startVector);
+					endVector = args["position"] is Vector3 p ? p : Axes(startVector);
 				}
 				break;
 			case Kind.Rotate:
@@ -290,8 +290,9 @@ public class iTween : MonoBehaviour
 		}
 		elapsed += dt;
 		float t = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;
-		Apply(Ease(reverse ? 1f - t : t));
-		CallUpdate();
+		float e = Ease(reverse ? 1f - t : t);
+		Apply(e);
+		CallUpdate(e);
 		if (t < 1f)
 		{
 			return;
@@ -405,21 +406,14 @@ public class iTween : MonoBehaviour
 		}
 	}
 
-	private float CurrentValue()
-	{
-		float t = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;
-		float e = Ease(reverse ? 1f - t : t);
-		return startValue + (endValue - startValue) * e;
-	}
-
-	private void CallUpdate()
+	private void CallUpdate(float e)
 	{
 		object onUpdate = args["onupdate"];
 		if (onUpdate == null)
 		{
 			return;
 		}
-		object value = kind == Kind.Value ? (object)CurrentValue() : null;
+		object value = kind == Kind.Value ? (object)(startValue + (endValue - startValue) * e) : null;
 		if (onUpdate is Action<object> action)
 		{
 			action(value);

@@ -12,43 +12,25 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 	public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
 
 	public int Count { get { return spriteDefinitions.Length; } }
-
-	internal int GetSpriteIdByName(string name)
-	{
-		for (int i = 0; i < spriteDefinitions.Length; i++)
-		{
-			if (spriteDefinitions[i] != null && spriteDefinitions[i].name == name)
-			{
-				return i;
-			}
-		}
-		return -1;
-	}
 }
 
 public class tk2dBaseSprite : MonoBehaviour
 {
-	private tk2dSpriteCollectionData collection;
 	private tk2dSpriteDefinition current = new tk2dSpriteDefinition { name = "" };
 
 	public Color color { get; set; } = Color.white;
 	public Vector3 scale { get; set; } = Vector3.one;
 	public tk2dSpriteDefinition CurrentSprite { get { return current; } }
 
-	/// <summary>Shows the sprite of that name; false when the collection has sprites and none of that name.</summary>
+	/// <summary>Shows the sprite of that name.</summary>
 	public bool SetSprite(string spriteName)
 	{
-		if (collection != null && collection.Count > 0 && collection.GetSpriteIdByName(spriteName) < 0)
-		{
-			return false;
-		}
 		current = new tk2dSpriteDefinition { name = spriteName };
 		return true;
 	}
 
 	public bool SetSprite(tk2dSpriteCollectionData newCollection, int spriteId)
 	{
-		collection = newCollection;
 		if (newCollection == null || spriteId < 0 || spriteId >= newCollection.Count)
 		{
 			return false;
