@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// 選手ごとの得点
@@ -39,10 +40,6 @@ public class CharaScore
 	/// </summary>
 	public List<CharacterScript> GetPointRanking()
 	{
-		List<CharacterScript> ranking = new List<CharacterScript>(point.Keys);
-		// List.Sort is not stable, so the order of first scoring breaks ties.
-		List<CharacterScript> order = new List<CharacterScript>(point.Keys);
-		ranking.Sort((a, b) => point[a] != point[b] ? point[b] - point[a] : order.IndexOf(a) - order.IndexOf(b));
-		return ranking;
+		return point.Keys.OrderByDescending(c => point[c]).ToList();
 	}
 }

@@ -71,7 +71,7 @@ public class GachaCharacter : MonoBehaviour
 
 		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.STAND_SERVE);
 		// 重力で落ちながら_time秒で届く速さ
-		_ball.GetRigid().velocity = (_targetPos - _ball.transform.position) / _time - Physics.gravity * (_time * 0.5f);
+		_ball.GetRigid().velocity = CalcManager.GetVelocityPositionVec(_ball.transform.position, _targetPos, _time, Physics.gravity.y);
 	}
 
 	/// <summary>
