@@ -10,13 +10,6 @@ namespace Game.Tests
 	/// </summary>
 	public class AroundMatchTests
 	{
-		/// <summary>A match of one set to 7 in the mode, loaded as the host loads it.</summary>
-		private static Run Match(string mode, params string[] more)
-		{
-			return new Run("call GameSaveData.SetSelectMainGameMode " + mode, "call GameSaveData.SetSelectSetNumIndex 0 " + mode,
-				"call GameSaveData.SetSelectPointIndex 0 " + mode, "scene MAIN_GAME", "wait 3").Do(more);
-		}
-
 		/// <summary>The match won 7-0 by the team; its result screen opens in the last of the seconds.</summary>
 		private static Run Result(Run match, int winner, float seconds = 7.3f)
 		{
@@ -31,7 +24,7 @@ namespace Game.Tests
 		/// <summary>The result of a match whose points were scored in turn by these players (team * 2 + player).</summary>
 		private static Run ResultOfPoints(string mode, params int[] scorers)
 		{
-			Run run = Match(mode);
+			Run run = Run.Match(mode);
 			MainCharacterManager charas = Run.Find<MainCharacterManager>();
 			foreach (int scorer in scorers)
 			{
@@ -54,7 +47,7 @@ namespace Game.Tests
 		[Fact]
 		public void PauseFreezesTheMatchAndCloseResumesIt()
 		{
-			Run run = Match("SINGLE", "call MainGameManager.ScoreUp 0", "key Escape", "wait 3");
+			Run run = Run.Match("SINGLE", "call MainGameManager.ScoreUp 0", "key Escape", "wait 3");
 			MainGameManager game = Run.Find<MainGameManager>();
 			PauseManager pause = Run.Find<PauseManager>();
 			Assert.True(pause.IsShow());
@@ -76,7 +69,7 @@ namespace Game.Tests
 		[Fact]
 		public void PauseButtonsAndTheDialogsOverThem()
 		{
-			Run run = Match("TOURNAMENT", "call Scene_MainGame.ClickPauseButton", "call PauseManager.ClickRetryButton", "wait 0.5");
+			Run run = Run.Match("TOURNAMENT", "call Scene_MainGame.ClickPauseButton", "call PauseManager.ClickRetryButton", "wait 0.5");
 			PauseManager pause = Run.Find<PauseManager>();
 			// The dialog is the top layer: the pause's buttons do nothing, the back key answers no.
 			run.Do("call PauseManager.ClickCloseButton", "call PauseManager.ClickTitleButton", "key Escape", "wait 0.5");
@@ -99,21 +92,21 @@ namespace Game.Tests
 			Assert.Equal(0, GameSaveData.GetBattleNum(true));
 			Assert.Contains("シーン遷移 : TITLE", run.Output);
 
-			run = Match("SINGLE", "call Scene_MainGame.ClickPauseButton", "call PauseManager.ClickRetryButton", "wait 0.5", "call DM.ClickButton 0", "wait 1");
+			run = Run.Match("SINGLE", "call Scene_MainGame.ClickPauseButton", "call PauseManager.ClickRetryButton", "wait 0.5", "call DM.ClickButton 0", "wait 1");
 			Assert.Equal(2, run.Output.Split("シーン遷移 : MAIN_GAME").Length - 1);
 		}
 
 		[Fact]
 		public void ResultReturnGoesWhereTheModeSays()
 		{
-			Run run = Result(Match("SINGLE"), 0).Do("wait 0.5", "call ResultManager.ClickRtnButton", "wait 1");
+			Run run = Result(Run.Match("SINGLE"), 0).Do("wait 0.5", "call ResultManager.ClickRtnButton", "wait 1");
 			Assert.Contains("シーン遷移 : TITLE", run.Output);
 
-			run = Result(Match("TOURNAMENT"), 0).Do("wait 0.5", "call ResultManager.ClickRtnButton", "wait 1");
+			run = Result(Run.Match("TOURNAMENT"), 0).Do("wait 0.5", "call ResultManager.ClickRtnButton", "wait 1");
 			Assert.Equal(1, GameSaveData.GetBattleNum(true));
 			Assert.Contains("シーン遷移 : TOURNAMENT", run.Output);
 
-			run = Result(Match("NETWORK"), 0).Do("wait 0.5", "call ResultManager.ClickRtnButton", "wait 1");
+			run = Result(Run.Match("NETWORK"), 0).Do("wait 0.5", "call ResultManager.ClickRtnButton", "wait 1");
 			Assert.Contains("NiftyNetwork: battle result WIN", run.Output);
 			Assert.Contains("シーン遷移 : ONLINE_BATTLE", run.Output);
 		}
@@ -121,20 +114,20 @@ namespace Game.Tests
 		[Fact]
 		public void ResultShowsTheOutcomeOfEachMode()
 		{
-			Run run = Result(Match("SINGLE"), 0);
+			Run run = Result(Run.Match("SINGLE"), 0);
 			Assert.Contains("ReviewDialog", run.Output);
 			Assert.True(Shown("WinEffect(Clone)"));
 			Assert.Contains("titleButton", run.Do("dump ResultManager").Output);
 
-			run = Result(Match("SINGLE"), 1);
+			run = Result(Run.Match("SINGLE"), 1);
 			Assert.DoesNotContain("ReviewDialog", run.Output);
 			Assert.True(Shown("LoseEffect(Clone)"));
 
-			run = Result(Match("MULTI"), 1);
+			run = Result(Run.Match("MULTI"), 1);
 			Assert.Contains("sprite=result_player1", run.Do("dump ResultManager").Output);
 
 			// A tournament draw (the sets cleared during the end effect) saves nothing and offers the rematch.
-			run = Result(Match("TOURNAMENT"), 0, 3f).Do("call MainGameManager.InitScoreData 1", "wait 4.3");
+			run = Result(Run.Match("TOURNAMENT"), 0, 3f).Do("call MainGameManager.InitScoreData 1", "wait 4.3");
 			Assert.True(Shown("ReMatchEffect(Clone)"));
 			Assert.Equal(0, GameSaveData.GetBattleNum(false));
 			string shown = run.Do("dump ResultManager").Output;
@@ -145,7 +138,7 @@ namespace Game.Tests
 		[Fact]
 		public void NetworkResultFailureOffersRetry()
 		{
-			Run run = Result(Match("NETWORK", "set NiftyNetwork.answer FALSE"), 1, 8f);
+			Run run = Result(Run.Match("NETWORK", "set NiftyNetwork.answer FALSE"), 1, 8f);
 			Assert.Contains("通信に失敗しました", run.Do("dump DM").Output);
 			Assert.False(Shown("LoseEffect(Clone)"));
 			// The dialog is over the result screen: its buttons wait.
@@ -156,14 +149,14 @@ namespace Game.Tests
 			Assert.Contains("NiftyNetwork: battle result LOSE", run.Output);
 			Assert.True(Shown("LoseEffect(Clone)"));
 
-			run = Result(Match("NETWORK", "set NiftyNetwork.answer FALSE"), 1, 8f).Do("call DM.ClickButton 0", "wait 1");
+			run = Result(Run.Match("NETWORK", "set NiftyNetwork.answer FALSE"), 1, 8f).Do("call DM.ClickButton 0", "wait 1");
 			Assert.Contains("シーン遷移 : TITLE", run.Output);
 		}
 
 		[Fact]
 		public void ResultButtonsWaitHalfASecond()
 		{
-			Run run = Result(Match("SINGLE"), 0).Do("call ResultManager.ClickTitleButton", "call ResultManager.ClickRetryButton",
+			Run run = Result(Run.Match("SINGLE"), 0).Do("call ResultManager.ClickTitleButton", "call ResultManager.ClickRetryButton",
 				"call ResultManager.ClickRtnButton", "call ResultManager.ClickLineButton", "call ResultManager.ClickTwitterButton", "wait 1");
 			Assert.DoesNotContain("PostShare", run.Output);
 			Assert.Equal(1, run.Output.Split("シーン遷移").Length - 1);
@@ -177,7 +170,7 @@ namespace Game.Tests
 		[Fact]
 		public void DebugPanel()
 		{
-			Run run = Match("SINGLE", "call Scene_MainGame.DebugSelect", "call Scene_MainGame.DebugOpenShowVirtualStick",
+			Run run = Run.Match("SINGLE", "call Scene_MainGame.DebugSelect", "call Scene_MainGame.DebugOpenShowVirtualStick",
 				"call Scene_MainGame.DebugChangeShowVirtualStick", "call Scene_MainGame.DebugOpenFormation", "call Scene_MainGame.DebugOpenSpeedMag");
 			Scene_MainGame scene = Run.Find<Scene_MainGame>();
 			Assert.False(Run.Find<ControllerManager>().IsShowVirtualStick);
@@ -200,10 +193,10 @@ namespace Game.Tests
 		[Fact]
 		public void LeavingTheAppInOnlinePlay()
 		{
-			Run run = Match("NETWORK", "apppause true", "apppause false 59", "wait 0.5");
+			Run run = Run.Match("NETWORK", "apppause true", "apppause false 59", "wait 0.5");
 			Assert.DoesNotContain("通信が切断されました", run.Do("dump DM").Output);
 
-			run = Match("NETWORK", "apppause true", "apppause false 60", "wait 0.5");
+			run = Run.Match("NETWORK", "apppause true", "apppause false 60", "wait 0.5");
 			Assert.Contains("通信が切断されました", run.Do("dump DM").Output);
 			run.Do("call DM.ClickButton 0", "wait 1");
 			Assert.Contains("シーン遷移 : TITLE", run.Output);
@@ -226,11 +219,11 @@ namespace Game.Tests
 			Assert.Contains("getPointList0:text=\"2点\\n\" getPointList1:text=\"\\n1点\"", lists);
 			Assert.Matches("charaNameList0:text=\"[^\"\\\\]+\\\\n\" charaNameList1:text=\"\\\\n[^\"\\\\]+\"", lists);
 
-			run = Match("NETWORK", "apppause true", "apppause false 45", "apppause true", "apppause false 90", "wait 0.5");
+			run = Run.Match("NETWORK", "apppause true", "apppause false 45", "apppause true", "apppause false 90", "wait 0.5");
 			Assert.Contains("通信が切断されました", run.Do("dump DM").Output);
 
 			// Team 1's arrow bobs on while team 0's pauses at the bottom.
-			run = Match("SINGLE", "add JumpBallHelpManager", "call JumpBallHelpManager.Init", "wait 1.1", "call JumpBallHelpManager.FadeIn 1", "wait 0.85");
+			run = Run.Match("SINGLE", "add JumpBallHelpManager", "call JumpBallHelpManager.Init", "wait 1.1", "call JumpBallHelpManager.FadeIn 1", "wait 0.85");
 			float arrow1 = Arrow(1);
 			run.Do("wait 0.1");
 			Assert.Equal(60f, Arrow(0));
@@ -248,7 +241,7 @@ namespace Game.Tests
 		[Fact]
 		public void HudPieces()
 		{
-			Run run = Match("SINGLE", "add SuperGauge", "call SuperGauge.Init", "call SuperGauge.AddGauge 0.5", "call SuperGauge.ClickChangeUseSuperShot");
+			Run run = Run.Match("SINGLE", "add SuperGauge", "call SuperGauge.Init", "call SuperGauge.AddGauge 0.5", "call SuperGauge.ClickChangeUseSuperShot");
 			SuperGauge gauge = Run.Find<SuperGauge>();
 			Assert.False(gauge.IsUseSuperShot);
 			run.Do("call SuperGauge.AddGauge 0.5", "wait 0.5", "call SuperGauge.ClickChangeUseSuperShot");

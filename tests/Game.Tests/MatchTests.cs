@@ -8,17 +8,10 @@ namespace Game.Tests
 	/// </summary>
 	public class MatchTests
 	{
-		/// <summary>A single match of one set to 7, loaded as the host loads it, at its first serve.</summary>
-		private static Run Match(params string[] more)
-		{
-			return new Run("call GameSaveData.SetSelectMainGameMode SINGLE", "call GameSaveData.SetSelectSetNumIndex 0 SINGLE",
-				"call GameSaveData.SetSelectPointIndex 0 SINGLE", "scene MAIN_GAME", "wait 5").Do(more);
-		}
-
 		[Fact]
 		public void MatchPlaysToTheResultScreen()
 		{
-			Match("wait 400");
+			Run.Match("SINGLE", "wait 2", "wait 400");
 			MainGameManager game = Run.Find<MainGameManager>();
 			Assert.True(game.CheckGameState(MainGameManager.GameState.GAME_END));
 			int winner = game.GetGetSetNum(0) > game.GetGetSetNum(1) ? 0 : 1;
@@ -30,7 +23,7 @@ namespace Game.Tests
 		[Fact]
 		public void SetAndMatchEndAtThePointTarget()
 		{
-			Match();
+			Run.Match("SINGLE", "wait 2");
 			MainGameManager game = Run.Find<MainGameManager>();
 			for (int i = 0; i < 6; i++)
 			{
@@ -47,7 +40,7 @@ namespace Game.Tests
 		/// <summary>Puts the live ball at a spot, last hit by team 0's server, and runs a few frames.</summary>
 		private static Run Play(System.Func<Vector3> at, bool serve, int touches = 0, int lastTeam = 0, System.Action<CharacterScript> before = null, float wait = 0.3f)
 		{
-			Run run = Match();
+			Run run = Run.Match("SINGLE", "wait 2");
 			MainGameManager game = Run.Find<MainGameManager>();
 			MainCharacterManager characters = Run.Find<MainCharacterManager>();
 			game.ChangeStateInPlay();
@@ -116,7 +109,7 @@ namespace Game.Tests
 			Assert.True(Run.Find<BallManager>().GetBall().GetRigid().velocity.y > 0f, run.Output);
 
 			// A ball dropping in the other court is not chased.
-			Match();
+			Run.Match("SINGLE", "wait 2");
 			CharacterScript chara = Run.Find<MainCharacterManager>().CharaList[1].charas[2];
 			Run.Find<MainGameManager>().ChangeStateInPlay();
 			BallScript ball = Run.Find<BallManager>().GetBall();
@@ -144,7 +137,7 @@ namespace Game.Tests
 			}, 0f);
 			for (int i = 0; i < 20 && chara.CheckActionState(CharacterScript.ActionState.SPIKE); i++)
 			{
-				run.Host.Wait(1f / 60f);
+				run.Host.Wait(Host.GameHost.FrameTime);
 			}
 			Assert.Contains("スパイク", run.Output);
 			Assert.True(Run.Find<BallManager>().GetBall().transform.position.y > 2.5f, run.Output);

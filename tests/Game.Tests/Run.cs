@@ -36,6 +36,13 @@ namespace Game.Tests
 
 		public string Output { get { return output.ToString(); } }
 
+		/// <summary>A match of one set to 7 in the mode, loaded as the host loads it.</summary>
+		public static Run Match(string mode, params string[] more)
+		{
+			return new Run("call GameSaveData.SetSelectMainGameMode " + mode, "call GameSaveData.SetSelectSetNumIndex 0 " + mode,
+				"call GameSaveData.SetSelectPointIndex 0 " + mode, "scene MAIN_GAME", "wait 3").Do(more);
+		}
+
 		public static T Find<T>() where T : Component
 		{
 			return (T)GameHost.FindComponent(typeof(T));

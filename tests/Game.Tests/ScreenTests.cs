@@ -118,10 +118,10 @@ namespace Game.Tests
 		public void SeaWavesRiseFallAndSway()
 		{
 			Run run = new Run("add SeaWaveAnimation", "set SeaWaveAnimation.animTime 2", "add SeaWaveSwingAnim", "set SeaWaveSwingAnim.time 1.5", "wait 2");
-			Assert.Equal(110f, Obj("waveSprite").GetComponent<tk2dSlicedSprite>().dimensions.y, 0);
+			Assert.Equal(110f, Line("waveSprite").dimensions.y, 0);
 			Assert.InRange(Run.Find<SeaWaveSwingAnim>().transform.localPosition.x, 0.01f, 0.15f);
 			run.Do("wait 2");
-			Assert.InRange(Obj("waveSprite").GetComponent<tk2dSlicedSprite>().dimensions.y, 111f, 168f);
+			Assert.InRange(Line("waveSprite").dimensions.y, 111f, 168f);
 		}
 
 		[Fact]

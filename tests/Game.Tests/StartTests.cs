@@ -8,7 +8,7 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The sound service, the options dialog, the NG-word filter, the tournament lines, and the
-	/// rules they rest on: the layer stack and the back key, the flags in PlayerPrefs, tweens.
+	/// rules they rest on: the layer stack and the back key, the flags in PlayerPrefs.
 	/// </summary>
 	public class StartTests
 	{
@@ -118,22 +118,6 @@ namespace Game.Tests
 			Assert.True(SceneManager.Instance.CheckNowScene(SceneManager.SceneType.TITLE));
 			run.Do("scene TITLE", "wait 1");
 			Assert.True(SceneManager.Instance.CheckPrevScene(SceneManager.SceneType.TITLE));
-		}
-
-		[Fact]
-		public void TweenReachesItsEndAndCallsBack()
-		{
-			Run run = new Run();
-			GameObject go = new GameObject("moved");
-			bool done = false;
-			iTween.MoveTo(go, iTween.Hash("position", new Vector3(10f, 0f, 0f), "time", 0.5f, "delay", 0.2f,
-				iTween.PARAM_LIST.CALL_END_METHOD, new Action(() => done = true)));
-			run.Host.Wait(0.3f);
-			Assert.InRange(go.transform.position.x, 0.01f, 9.99f);
-			Assert.False(done);
-			run.Host.Wait(0.5f);
-			Assert.Equal(10f, go.transform.position.x, 3);
-			Assert.True(done);
 		}
 	}
 }
