@@ -499,7 +499,7 @@ namespace UnityEngine
 			{
 				EndBuild();
 			}
-			SceneManagement.SceneManager.Loaded(sceneName);
+			SceneManagement.SceneManager.Loaded();
 		}
 
 		#endregion

@@ -11,7 +11,6 @@ namespace UnityEngine.SceneManagement
 
 	public struct Scene
 	{
-		public string name { get; internal set; }
 	}
 
 	public static class SceneManager
@@ -25,9 +24,9 @@ namespace UnityEngine.SceneManagement
 			EngineLoop.RequestScene(sceneName);
 		}
 
-		internal static void Loaded(string sceneName)
+		internal static void Loaded()
 		{
-			sceneLoaded?.Invoke(new Scene { name = sceneName }, LoadSceneMode.Single);
+			sceneLoaded?.Invoke(default(Scene), LoadSceneMode.Single);
 		}
 
 		internal static void Reset()
