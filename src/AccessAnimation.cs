@@ -179,6 +179,7 @@ public class AccessAnimation : MonoBehaviour
 
     public void EndAnimation()
     {
+        StopAllCoroutines();
         startFlg = false;
         playFlg = false;
     }

@@ -359,6 +359,7 @@ public class AudioManager : SingletonCustom<AudioManager>
             mSeIndex = _index;
             mActive = _active;
             mWaitTime = _waitTime;
+            mLoopFlg = _loop;
             mSetTime = _setTime;
             mVolume = _volume;
         }
@@ -369,26 +370,29 @@ public class AudioManager : SingletonCustom<AudioManager>
             mBgmIndex = _index;
             mActive = _active;
             mWaitTime = _waitTime;
+            mLoopFlg = _loop;
             mSetTime = _setTime;
             mVolume = _volume;
         }
 
         public void tagVoicePlayList(VOICE_GIRL_INDEX _index, bool _active = true, float _waitTime = 0.0f, bool _loop = false, float _setTime = 0.0f, float _volume = 1.0f)
         {
-            mType = AUDIO_TYPE.BGM;
+            mType = AUDIO_TYPE.VOICE_GIRL;
             mVoiceGirlIndex = _index;
             mActive = _active;
             mWaitTime = _waitTime;
+            mLoopFlg = _loop;
             mSetTime = _setTime;
             mVolume = _volume;
         }
 
         public void tagVoicePlayList(VOICE_BOY_INDEX _index, bool _active = true, float _waitTime = 0.0f, bool _loop = false, float _setTime = 0.0f, float _volume = 1.0f)
         {
-            mType = AUDIO_TYPE.BGM;
+            mType = AUDIO_TYPE.VOICE_BOY;
             mVoiceBoyIndex = _index;
             mActive = _active;
             mWaitTime = _waitTime;
+            mLoopFlg = _loop;
             mSetTime = _setTime;
             mVolume = _volume;
         }
@@ -534,7 +538,7 @@ public class AudioManager : SingletonCustom<AudioManager>
         // wrapping back to the first after the last.
         if (Input.GetKeyDown(KeyCode.T))
         {
-            if (Input.GetKeyDown(KeyCode.LeftShift))
+            if (Input.GetKey(KeyCode.LeftShift))
             {
                 testSeNo--;
                 if (testSeNo < 0)
@@ -700,6 +704,7 @@ public class AudioManager : SingletonCustom<AudioManager>
             // The source starts silent because the ValueTo above raises it from 0 to _volume over
             // 0.25 s. Without this line the first frames would play at the old volume.
             mBgmObjs[(int)_bgmIndex].volume = 0.0f;
+            mBgmObjs[(int)_bgmIndex].pitch = _pitch;
             mBgmObjs[(int)_bgmIndex].Play();
             mBgmObjs[(int)_bgmIndex].loop = _loop;
             // lastBgmNo is used by RestartPlay and BgmVolumeChange. selectBgmNo decides which
@@ -982,6 +987,7 @@ public class AudioManager : SingletonCustom<AudioManager>
                 mVoiceGirlObjs[(int)_voiceIndex].volume = _volume;
             }
             mVoiceGirlObjs[(int)_voiceIndex].time = _setTime;
+            mVoiceGirlObjs[(int)_voiceIndex].pitch = _pitch;
             mVoiceGirlObjs[(int)_voiceIndex].Play();
             mVoiceGirlObjs[(int)_voiceIndex].loop = _loop;
             lastVoiceGirlNo = (int)_voiceIndex;
@@ -1043,6 +1049,7 @@ public class AudioManager : SingletonCustom<AudioManager>
                 mVoiceBoyObjs[(int)_voiceIndex].volume = _volume;
             }
             mVoiceBoyObjs[(int)_voiceIndex].time = _setTime;
+            mVoiceBoyObjs[(int)_voiceIndex].pitch = _pitch;
             mVoiceBoyObjs[(int)_voiceIndex].Play();
             mVoiceBoyObjs[(int)_voiceIndex].loop = _loop;
             lastVoiceBoyNo = (int)_voiceIndex;

@@ -445,6 +445,7 @@ public class CharacterScript : MonoBehaviour
 					SettingLayer("InvisibleChara") ;
 				} else if(isMoveOverNet){
 					SettingLayer("Character") ;
+					isMoveOverNet = false ;
 				}
 			} else {
 				if(GetPos().z < CAC.FM.GetFieldData().GetCenterPos().z) {
@@ -452,6 +453,7 @@ public class CharacterScript : MonoBehaviour
 					SettingLayer("InvisibleChara") ;
 				} else if(isMoveOverNet){
 					SettingLayer("Character") ;
+					isMoveOverNet = false ;
 				}
 			}
 		}

@@ -327,7 +327,7 @@ public class ControllerManager : SingletonCustom<ControllerManager> {
 		// ここから先でタッチを全部消す場合は、番号をずらすこと
 		//////////////////////////////////////////////////////////////
 		// 離した指の数だけずらしてあげる
-		for( int loop = 0;loop < TouchManager.TOUCH_MAX;loop++ ) {
+		for( int loop = TouchManager.TOUCH_MAX - 1;loop >= 0;loop-- ) {
 			if( SingletonCustom<TouchManager>.Instance.CheckTouchFlg(TouchManager.TOUCH_TYPE.UP,loop) == true ) {
 				for( int loop2 = 0;loop2 < controllerData.Length;loop2++ ) {
 					for(int loop3 = 0;loop3 < controllerData[loop2].touchData.Length;loop3++) {

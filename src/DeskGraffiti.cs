@@ -35,11 +35,14 @@ public class DeskGraffiti : SingletonCustom<DeskGraffiti>
 		{
 			spriteIndex = -1;
 
+			do
+			{
             // CollectionDataをランダムに取得する
             collectionIndex = Random.Range(0, arrayCollectionData.Length);
 
 			// Spriteをランダムに取得する
 			spriteIndex = Random.Range(0, arrayCollectionData[collectionIndex].Count);
+			} while (CheckAlreadySelected(collectionIndex, spriteIndex));
 
 			// 使用済みIndexを格納する
 			selectData[arraySpriteIndex, 0] = collectionIndex;

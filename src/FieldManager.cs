@@ -1010,7 +1010,7 @@ public class FieldManager : SingletonCustom<FieldManager>
             }
             else
             {
-                pos.z += UnityEngine.Random.Range(-2, 2);
+                pos.z += UnityEngine.Random.Range(-2f, 2f);
             }
         }
         return pos;
@@ -1099,9 +1099,8 @@ public class FieldManager : SingletonCustom<FieldManager>
     public Vector3 GetFrontZonePos(int _teamNo)
     {
         Vector3 returnPos = GetAttackLineAnchor(_teamNo).localPosition;
-        // The local x of the attack line is subtracted from the z distance, so this is correct
-        // only while that x is zero.
-        returnPos.z += (GetFieldData().HalfCourtSize.z - returnPos.x) * 0.5f;
+        // Halfway between the attack line and the net.
+        returnPos.z += (GetFieldData().HalfCourtSize.z - returnPos.z) * 0.5f;
         returnPos = ConvertWorldPos(returnPos, _teamNo);
         return returnPos;
     }

@@ -135,6 +135,7 @@ public class GameUiManager : SingletonCustom<GameUiManager>
 	public void UpdateMethod()
 	{
 		charaMarkArrowManager.UpdateMethod();
+		UpdateTimeWarningFade();
 	}
 
 	/// <summary>

@@ -947,7 +947,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
                 // Mirroring x, and z around the centre circle, moves each player to the matching
                 // spot on the opposite court.
                 CAC.MCM.CharaList[_teamNumIndex].charas[_charaIndex].transform.SetLocalPositionX(-CAC.MCM.CharaList[_teamNumIndex].charas[_charaIndex].transform.localPosition.x);
-                CAC.MCM.CharaList[_teamNumIndex].charas[_charaIndex].transform.SetPositionZ(SingletonCustom<FieldManager>.Instance.GetFieldData().CenterCircle.position.z + -(SingletonCustom<FieldManager>.Instance.GetFieldData().CenterCircle.position.z - CAC.MCM.CharaList[_teamNumIndex].charas[_charaIndex].transform.position.z));
+                CAC.MCM.CharaList[_teamNumIndex].charas[_charaIndex].transform.SetPositionZ(SingletonCustom<FieldManager>.Instance.GetFieldData().CenterCircle.position.z + (SingletonCustom<FieldManager>.Instance.GetFieldData().CenterCircle.position.z - CAC.MCM.CharaList[_teamNumIndex].charas[_charaIndex].transform.position.z));
                 CAC.MCM.CharaList[_teamNumIndex].charas[_charaIndex].UpdateShadowPos();
                 // キャラの位置を元に戻す
                 CAC.MCM.CharaList[_teamNumIndex].charas[_charaIndex].ShowCharacter(true);

@@ -93,12 +93,12 @@ public class MiniGameCharacter : CharacterScript
     }
     /// <summary>
     /// VelocityChange adds displacement / time, so 3 units over 0.5 s adds 6 u/s. Horizontal speed
-    /// is then cut after 0.6 s no matter how far the character has got.
+    /// is then cut once that time has passed.
     /// </summary>
     IEnumerator _MoveToPos(Vector3 pos, float _time)
     {
         rigid.AddForce((pos - GetPos()) / _time, ForceMode.VelocityChange);
-        yield return new WaitForSeconds(0.6f);
+        yield return new WaitForSeconds(_time);
         Vector3 vel = rigid.velocity;
         vel.x = 0;
         vel.z = 0;

@@ -408,8 +408,7 @@ public class Scene_Gacha : StateBaseClass {
         if (isFive)
         {
             
-            // Leaves the state as StateShoot, so this keeps running each frame while the coroutine
-            // runs.
+            // The coroutine's first SetState leaves StateShoot at once, so it starts only once.
             StartCoroutine(_FiveCapsulesExpand());
 
         }
@@ -790,6 +789,9 @@ public class Scene_Gacha : StateBaseClass {
             }
 
             isFive = false;
+
+            // Cleared per draw so an earlier rare result does not mark this one.
+            isRareDecision = false;
 
             // 当たるアイテムを決定
             DecisionGachaItem();

@@ -130,7 +130,7 @@ public class SuperGauge : MonoBehaviour
         else
         {
             // The scale pulses between 1.0 and 1.2 as the sine goes from -1 to 1.
-            maxMark.transform.SetLocalScale(1 + (1 + Mathf.Sin(maxMarkExpandTime)) * 0.1f, 1 + (1 + Mathf.Sin(maxMarkExpandTime)) * 0.1f, maxMark.transform.localPosition.z);
+            maxMark.transform.SetLocalScale(1 + (1 + Mathf.Sin(maxMarkExpandTime)) * 0.1f, 1 + (1 + Mathf.Sin(maxMarkExpandTime)) * 0.1f, maxMark.transform.localScale.z);
             maxMarkExpandTime += Time.deltaTime * 2.25f;
         }
     }

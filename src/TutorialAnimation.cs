@@ -106,6 +106,8 @@ public class TutorialAnimation : MonoBehaviour
     /// <summary>エフェクト再生</summary>
     public void Play(Type _type, int _selectNo = 0)
     {
+        // A replay stops the overlay's running coroutine first, so only one drives it.
+        Hide(_type);
         type = _type;
 
         switch (type)

@@ -226,7 +226,7 @@ public class TutorialManager : SingletonCustom<TutorialManager>
                     animation.Play(TutorialAnimation.Type.MOVE_FINGER, 0);
                     break;
                 case 4:
-                    animation.Hide(TutorialAnimation.Type.MAX);
+                    animation.Hide(TutorialAnimation.Type.MOVE_FINGER);
                     animation.Play(TutorialAnimation.Type.ARROW_MOVE, 1);
                     animation.Play(TutorialAnimation.Type.PUSH_FINGER, 1);
                     break;

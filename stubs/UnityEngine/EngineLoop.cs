@@ -611,10 +611,7 @@ namespace UnityEngine
 
 		private static void StopCoroutines(MonoBehaviour mb)
 		{
-			foreach (Coroutine c in mb.m_Coroutines.ToArray())
-			{
-				StopCoroutine(c);
-			}
+			mb.StopAllCoroutines();
 			CancelInvoke(mb);
 		}
 

@@ -307,6 +307,11 @@ namespace UnityEngine
 			EngineLoop.StopCoroutine(routine);
 		}
 
+		public void StopAllCoroutines()
+		{
+			Array.ForEach(m_Coroutines.ToArray(), EngineLoop.StopCoroutine);
+		}
+
 		/// <summary>Calls the method of that name after the time, in scaled time.</summary>
 		public void Invoke(string methodName, float time)
 		{

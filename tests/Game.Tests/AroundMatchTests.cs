@@ -265,6 +265,15 @@ namespace Game.Tests
 			run.Do("call TimeLimitGauge.Finish");
 			Assert.False(limit.IsFinish(0));
 
+			// The time warning pulses between its minimum and full alpha, then fades out when stopped.
+			tk2dSpriteController warning = EngineLoop.Objects.First(o => o.name == "timeWarningFade").GetComponent<tk2dSpriteController>();
+			run.Do("call GameUiManager.StartTimeWarningFade", "wait 0.25");
+			Assert.InRange(warning.ColorA, 0.4f, 0.6f);
+			run.Do("wait 0.5");
+			Assert.InRange(warning.ColorA, 0.35f, 0.9f);
+			run.Do("call GameUiManager.StopTimeWarningFade", "wait 1");
+			Assert.Equal(0f, warning.ColorA);
+
 			run.Do("add NiceCatchUI", "wait 0.1", "call NiceCatchUI.Show", "wait 0.5");
 			MeshRenderer nice = Run.Find<NiceCatchUI>().GetComponent<MeshRenderer>();
 			Assert.True(nice.enabled);

@@ -87,6 +87,15 @@ namespace Game.Tests
 			Assert.Equal(new[] { 0, 1 }, Run.Find<MainGameManager>().GetNowSetScore());
 		}
 	
+		[Fact]
+		public void TheFrontZoneLiesBetweenTheAttackLineAndTheNet()
+		{
+			Run.Match("SINGLE");
+			FieldManager field = Run.Find<FieldManager>();
+			Assert.InRange(field.GetFrontZonePos(0).z, field.GetAttackLineAnchor(0).position.z, 0f);
+			Assert.InRange(field.GetFrontZonePos(1).z, 0f, field.GetAttackLineAnchor(1).position.z);
+		}
+
 		/// <summary>Team 1's front player (slot 2): a block, a spike touched below the net, chasing a drop.</summary>
 		[Fact]
 		public void CharacterContactRules()

@@ -159,8 +159,13 @@ namespace Game.Tests
 			Assert.Equal(-150f, Obj("chara").transform.localPosition.x);
 			run.Do("wait 0.5");
 			Assert.InRange(Obj("ball").transform.localPosition.x, -119f, 299f);
+			// Ended mid-flight, the ball stays; a new start plays once from the first anchor.
+			string ended = Obj("ball").transform.localPosition.ToString();
 			run.Do("call AccessAnimation.EndAnimation", "wait 3");
-			Assert.Equal("(400.00, 100.00, 0.00)", Obj("ball").transform.localPosition.ToString());
+			Assert.Equal(ended, Obj("ball").transform.localPosition.ToString());
+			run.Do("call AccessAnimation.StartAnimation", "wait 1.45");
+			Assert.Equal("chara_kick", Obj("chara").GetComponent<SpriteRenderer>().sprite.name);
+			Assert.Equal(-150f, Obj("chara").transform.localPosition.x);
 		}
 
 		[Fact]
@@ -206,6 +211,9 @@ namespace Game.Tests
 			float line3 = Arrow();
 			run.Do("call TutorialManager.ClickTutorial", "wait 1.5");
 			Assert.Equal(line3, Arrow(), 2);
+			// An arrow played again mid fade-in and then hidden stays hidden.
+			run.Do("call TutorialAnimation.Play ARROW_MOVE 0", "wait 0.3", "call TutorialAnimation.Play ARROW_MOVE 0", "wait 0.3", "call TutorialAnimation.HideArrow", "wait 0.05");
+			Assert.Equal(0f, EngineLoop.Objects.Single(o => o.name == "arrow" && o.transform.parent.name.StartsWith("arrowAnchor")).GetComponent<tk2dSpriteController>().ColorA);
 
 			// Title: after a kick (about 2.4 s) the ball rests for the interval, then the next kick.
 			run = new Run("scene TITLE", "wait 1", "add AccessAnimation", "call AccessAnimation.StartAnimation", "wait 2.6");
