@@ -207,13 +207,13 @@ namespace Game.Tests
 		{
 			// Serve lesson: line 4's arrow bobs as line 3's did, the same time after its line.
 			Run run = new Run("scene TUTORIAL", "wait 2", "call TutorialManager.ClickTutorial", "call TutorialManager.ClickTutorial", "call TutorialManager.ClickTutorial", "wait 1.5");
-			float Arrow() => EngineLoop.Objects.Single(o => o.name == "arrow" && o.transform.parent.name.StartsWith("arrowAnchor")).transform.localPosition.y;
-			float line3 = Arrow();
+			tk2dSpriteController Arrow() => EngineLoop.Objects.Single(o => o.name == "arrow" && o.transform.parent.name.StartsWith("arrowAnchor")).GetComponent<tk2dSpriteController>();
+			float line3 = Arrow().transform.localPosition.y;
 			run.Do("call TutorialManager.ClickTutorial", "wait 1.5");
-			Assert.Equal(line3, Arrow(), 2);
+			Assert.Equal(line3, Arrow().transform.localPosition.y, 2);
 			// An arrow played again mid fade-in and then hidden stays hidden.
 			run.Do("call TutorialAnimation.Play ARROW_MOVE 0", "wait 0.3", "call TutorialAnimation.Play ARROW_MOVE 0", "wait 0.3", "call TutorialAnimation.HideArrow", "wait 0.05");
-			Assert.Equal(0f, EngineLoop.Objects.Single(o => o.name == "arrow" && o.transform.parent.name.StartsWith("arrowAnchor")).GetComponent<tk2dSpriteController>().ColorA);
+			Assert.Equal(0f, Arrow().ColorA);
 
 			// Title: after a kick (about 2.4 s) the ball rests for the interval, then the next kick.
 			run = new Run("scene TITLE", "wait 1", "add AccessAnimation", "call AccessAnimation.StartAnimation", "wait 2.6");
