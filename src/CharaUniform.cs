@@ -20,7 +20,7 @@ public class CharaUniform : MonoBehaviour
 
 	/// <summary>
 	/// 体以下のモデルに制服を着せる
-	/// (_flag はどの呼び出しでも false で、何を表すか分からないので使わない。_teamNo も制服を変えない)
+	/// (_flag と _teamNo は制服を変えない)
 	/// </summary>
 	public static void SetUniform(Transform _body, int _uniformNo, bool _isFemale, bool _flag, bool _isLibero, int _teamNo)
 	{
