@@ -1442,7 +1442,7 @@ public class CharacterScript : MonoBehaviour
 		if(CAC.MGM.CheckGameState(MainGameManager.GameState.IN_PLAY) && !CAC.MCM.CheckLastTouched()) {
 			// && binds before ||. The check is true when the team's own last hit will land outside
 			// the opponent's court, or whenever the ball will land in this team's court.
-			if(CAC.Ball.GetLastHitChara().TeamNo == teamNo && !CAC.FM.CheckInCourt(CAC.BM.GetBallDropPrediPos(), (float)(1 - teamNo), 0f) || CAC.FM.CheckInCourt(CAC.BM.GetBallDropPrediPos(), (float)teamNo, 0f)) {
+			if(CAC.Ball.GetLastHitChara().TeamNo == teamNo && !CAC.FM.CheckInCourt(CAC.BM.GetBallDropPrediPos(), 1 - teamNo, 0f) || CAC.FM.CheckInCourt(CAC.BM.GetBallDropPrediPos(), teamNo, 0f)) {
 				if(CAC.Ball.GetLastControlChara().teamNo != teamNo || !CAC.Ball.IsServeBall) {
 					// During a serve the move delay is ignored.
 					if(GetMoveInterval() <= 0f || CAC.Ball.IsServeBall) {
@@ -1749,7 +1749,7 @@ public class CharacterScript : MonoBehaviour
 		}
 
 		//自コート内に落ちてくる場合はボールに対応する
-		if(CAC.FM.CheckInCourt(CAC.BM.GetBallDropPrediPos(), (float)teamNo, 0f) || CAC.Ball.GetLastHitChara().teamNo == teamNo) {
+		if(CAC.FM.CheckInCourt(CAC.BM.GetBallDropPrediPos(), teamNo, 0f) || CAC.Ball.GetLastHitChara().teamNo == teamNo) {
 			// 落下中
 			if(isAttack) {
 				if(CAC.Ball.GetRigid().velocity.y < 0f) {
