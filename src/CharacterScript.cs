@@ -491,9 +491,9 @@ public class CharacterScript : MonoBehaviour
 				break ;
 		}
 		AddGravity() ;
-		var losser = runEffect.main ;
-        losser.loop = ( MCM.CheckHaveBall(this) && GetMoveVec().magnitude >= 0.01f) ;
-		if(losser.loop && !runEffect.isPlaying) {
+		var main = runEffect.main ;
+        main.loop = ( MCM.CheckHaveBall(this) && GetMoveVec().magnitude >= 0.01f) ;
+		if(main.loop && !runEffect.isPlaying) {
 			runEffect.Play() ;
 		}
 		// Above the jump height, upward velocity is cut to a tenth each frame, which caps how high
