@@ -310,7 +310,7 @@ public class ResultManager : MonoBehaviour
         // reopen the dialog nor start the effect. Retry starts a new call with a fresh flag.
         bool isFalse = false;
         //試合結果送信
-        SingletonCustom<NiftyNetwork>.Instance.CallBattleResult((resultData == ResultData.DRAW) ? (NiftyNetwork.BATTLE_RESULT.DRAW) : (((int)resultData == (int)ResultData.WIN) ? (NiftyNetwork.BATTLE_RESULT.WIN) : (NiftyNetwork.BATTLE_RESULT.LOSE)), SingletonCustom<GameUiManager>.Instance.GetTotalScore(PT.Player1), SingletonCustom<GameUiManager>.Instance.GetTotalScore(PT.Player2), (_data) =>
+        SingletonCustom<NiftyNetwork>.Instance.CallBattleResult((resultData == ResultData.DRAW) ? (NiftyNetwork.BATTLE_RESULT.DRAW) : ((resultData == ResultData.WIN) ? (NiftyNetwork.BATTLE_RESULT.WIN) : (NiftyNetwork.BATTLE_RESULT.LOSE)), SingletonCustom<GameUiManager>.Instance.GetTotalScore(PT.Player1), SingletonCustom<GameUiManager>.Instance.GetTotalScore(PT.Player2), (_data) =>
         {
             // The dialog is shown only for the first failure reported to this callback.
             if ((_data.result == NiftyNetwork.RESULT.FALSE) && (!isFalse))
