@@ -372,7 +372,7 @@ public class Scene_Gacha : StateBaseClass {
         if( isFive)
         {
             // レア確定のカプセルにレアを割り当てる
-            for(int i = 0; i < 5; ++i)
+            for(int i = 0; i < FIVE; ++i)
             {
                 if (isRareDecisionList[i])
                 {
@@ -423,7 +423,7 @@ public class Scene_Gacha : StateBaseClass {
     private IEnumerator _FiveCapsulesExpand()
     {
         // カプセル0から4まで膨張
-        for (fiveCapsuleNo = 0; fiveCapsuleNo < 5; ++fiveCapsuleNo)
+        for (fiveCapsuleNo = 0; fiveCapsuleNo < FIVE; ++fiveCapsuleNo)
         {
             // 次のフレームまでに動かない様に止めておく
             capsuleObj[fiveCapsuleNo].Freeze();
@@ -852,7 +852,7 @@ public class Scene_Gacha : StateBaseClass {
             bool finalRareCheck = false;
 
             // 当たるアイテムを決定
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < FIVE; ++i)
             {
                 // Cleared per draw so one rare result does not mark later ones.
                 isRareDecision = false;
