@@ -304,7 +304,7 @@ public static class GameSaveData
 			return;
 		}
 		bool isWin = _mySetNum > _enemySetNum;
-		int type = (int)(_type == TournamentType.MAX ? (TournamentType)GetInt(SaveDataKey.DEFINE_TOURNAMENT_TYPE, 0) : _type);
+		int type = _type == TournamentType.MAX ? GetInt(SaveDataKey.DEFINE_TOURNAMENT_TYPE, 0) : (int)_type;
 		int round = isWin ? (_roundNo < 0 ? GetInt(SaveDataKey.DEFINE_TOURNAMENT_ROUND, 0, type) : _roundNo) + 1 : 0;
 		if (_isRecord)
 		{
