@@ -37,7 +37,7 @@ namespace Game.Tests
 			run.Do("wait 3");
 			Assert.True(Run.Find<TournamentLine>().IsComp());
 			Assert.Equal(new Vector2(102f, 8f), Line("animationLine1").dimensions);
-			Assert.Equal((Color)new Color32(0, 199, 105, 255), Line("animationLine2").color);
+			Assert.Equal(new Color32(0, 199, 105, 255), Line("animationLine2").color);
 			Assert.Equal(Obj("firstLine0").transform.position, Obj("animationLine0").transform.position);
 			run.Do("call TournamentLine.Reset");
 			Assert.False(Obj("pointText0").activeSelf || Obj("animationLine0").activeSelf);
@@ -48,7 +48,7 @@ namespace Game.Tests
 		{
 			new Run("add TournamentLine", "call TournamentLine.SetData 2 2 false false");
 			Assert.Equal(Obj("firstLine1").transform.position, Obj("animationLine0").transform.position);
-			Assert.Equal((Color)new Color32(229, 6, 39, 255), Line("animationLine0").color);
+			Assert.Equal(new Color32(229, 6, 39, 255), Line("animationLine0").color);
 			Assert.True(Run.Find<TournamentLine>().IsComp());
 		}
 
