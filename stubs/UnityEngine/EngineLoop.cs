@@ -13,7 +13,7 @@ namespace UnityEngine
 {
 	public static class EngineLoop
 	{
-		private const BindingFlags InstanceFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		private const BindingFlags DeclaredInstanceMembers = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		/// <summary>How deep placeholders are made inside placeholders.</summary>
 		private const int PlaceholderDepth = 3;
 
@@ -514,7 +514,7 @@ namespace UnityEngine
 			}
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
-				foreach (MethodInfo m in t.GetMethods(InstanceFields))
+				foreach (MethodInfo m in t.GetMethods(DeclaredInstanceMembers))
 				{
 					if (m.Name == name && !m.IsGenericMethod && m.GetParameters().Length <= 1)
 					{
@@ -720,7 +720,7 @@ namespace UnityEngine
 			List<FieldInfo> list = new List<FieldInfo>();
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 			{
-				foreach (FieldInfo f in t.GetFields(InstanceFields))
+				foreach (FieldInfo f in t.GetFields(DeclaredInstanceMembers))
 				{
 					if (IsSerialized(f))
 					{
@@ -923,7 +923,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 			{
-				foreach (FieldInfo f in t.GetFields(InstanceFields))
+				foreach (FieldInfo f in t.GetFields(DeclaredInstanceMembers))
 				{
 					if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType) || (f.IsInitOnly && !f.FieldType.IsValueType))
 					{
