@@ -19,7 +19,7 @@ namespace TMPro
 
 		public Color color { get; set; } = Color.white;
 
-		/// <summary>The width of the longest line, each character about half the font size wide.</summary>
+		/// <summary>The width of the longest line, each character a twentieth of the font size wide.</summary>
 		public float preferredWidth
 		{
 			get
