@@ -11,7 +11,7 @@ namespace Game.Tests
 		[Fact]
 		public void MatchPlaysToTheResultScreen()
 		{
-			Run.Match("SINGLE", "wait 2", "wait 400");
+			Run.Match("SINGLE", "wait 402");
 			MainGameManager game = Run.Find<MainGameManager>();
 			Assert.True(game.CheckGameState(MainGameManager.GameState.GAME_END));
 			int winner = game.GetGetSetNum(0) > game.GetGetSetNum(1) ? 0 : 1;
